@@ -1,0 +1,164 @@
+using System;
+using Boo.Lang;
+using UnityEngine;
+using UnityScript.Lang;
+
+[Serializable]
+public class BarnyardLevel : MonoBehaviour
+{
+	public GameObject ParticleSplash;
+
+	public GameObject ParticleSplash2;
+
+	public PositionConstraint BallDust;
+
+	public ParticleEmitter BallDustEmit;
+
+	public PackedSprite Monster;
+
+	public Sheep[] Sheeps;
+
+	public virtual void ResetPlayer()
+	{
+		StopJumping();
+		BallDustEmit.ClearParticles();
+		BallDust.Parent = null;
+		Vector3 position = BallDust.gameObject.transform.position;
+		position.z = 3000;
+		BallDust.gameObject.transform.position = position;
+		ResetSheep();
+		Vector3 position2 = ParticleSplash2.transform.position;
+		position2.z = 3000;
+		ParticleSplash2.transform.position = position2;
+		(ParticleSplash2.GetComponent("PositionConstraint") as PositionConstraint).Parent = null;
+	}
+
+	public virtual void ResetFrame()
+	{
+		StopJumping();
+		BallDustEmit.ClearParticles();
+		BallDust.Parent = null;
+		Vector3 position = BallDust.gameObject.transform.position;
+		position.z = 3000;
+		BallDust.gameObject.transform.position = position;
+		ResetSheep();
+		Vector3 position2 = ParticleSplash2.transform.position;
+		position2.z = 3000;
+		ParticleSplash2.transform.position = position2;
+		(ParticleSplash2.GetComponent("PositionConstraint") as PositionConstraint).Parent = null;
+	}
+
+	public virtual void Gutterball()
+	{
+		UnityEngine.Debug.Log("Attach water sprite");
+		BallDust.Parent = null;
+		GameObject gameObject;
+		Vector3 position = BallDust.gameObject.transform.position;
+		position.z = 3000;
+		BallDust.gameObject.transform.position = position;
+		(ParticleSplash2.GetComponent("PositionConstraint") as PositionConstraint).Parent = (gameObject = GameObject.Find("BowlingBall"));
+		BallDustEmit.emit = false;
+		Monster.PlayAnim(2);
+	}
+
+	public virtual void Rolling()
+	{
+		BallDust.gameObject.SetActiveRecursively(true);
+		GameObject gameObject = GameObject.Find("BowlingBall");
+		BallDust.Parent = gameObject;
+	}
+
+	public virtual void Update()
+	{
+		if (BallDust.Parent == null || BallDust.Parent.renderer.enabled != true)
+		{
+			Vector3 position = BallDust.gameObject.transform.position;
+			position.z = 3000;
+			BallDust.gameObject.transform.position = position;
+		}
+		if ((bool)BallDust.Parent && BallDust.Parent.transform.position.y > 20)
+		{
+			BallDustEmit.emit = false;
+		}
+		else
+		{
+			BallDustEmit.emit = true;
+		}
+	}
+
+	public virtual void SPLIT710()
+	{
+		Monster.PlayAnim(2);
+	}
+
+	public virtual void SPLIT()
+	{
+		Monster.PlayAnim(2);
+	}
+
+	public virtual void Miss()
+	{
+		Monster.PlayAnim(2);
+	}
+
+	public virtual void Most()
+	{
+		Monster.PlayAnim(1);
+	}
+
+	public virtual void Double()
+	{
+		KeepJumping();
+		Monster.PlayAnim(1);
+	}
+
+	public virtual void Turkey()
+	{
+		KeepJumping();
+		Monster.PlayAnim(1);
+	}
+
+	public virtual void StrikeAudio()
+	{
+		KeepJumping();
+		Monster.PlayAnim(1);
+	}
+
+	public virtual void Blink()
+	{
+		if (Monster.CurAnimIndex == 0)
+		{
+			Monster.PlayAnim(3);
+		}
+		Invoke("Blink", UnityEngine.Random.Range(1, 15));
+	}
+
+	public virtual void Start()
+	{
+		Blink();
+	}
+
+	public virtual void KeepJumping()
+	{
+		for (int i = 0; i < Extensions.get_length(Sheeps); i++)
+		{
+			Sheeps[i].KeepJumping = true;
+		}
+	}
+
+	public virtual void StopJumping()
+	{
+		for (int i = 0; i < Extensions.get_length(Sheeps); i++)
+		{
+			Sheeps[i].KeepJumping = false;
+		}
+	}
+
+	public virtual void ResetSheep()
+	{
+		for (int i = 0; i < Extensions.get_length(Sheeps); i++)
+		{
+			Sheeps[i].Reset();
+		}
+	}
+}

@@ -1,0 +1,31 @@
+using System;
+using Boo.Lang;
+using Boo.Lang.Runtime;
+using UnityEngine;
+
+[Serializable]
+public class BarnyardWater : MonoBehaviour
+{
+	public virtual void OnTriggerEnter(Collider other)
+	{
+		Vector3 position = other.gameObject.transform.position;
+		if ((bool)other.gameObject.rigidbody)
+		{
+			UnityEngine.MonoBehaviour.print(RuntimeServices.op_Addition("collide ", other.gameObject.rigidbody.velocity.magnitude));
+			if (other.gameObject.rigidbody.velocity.magnitude > 500)
+			{
+				position.y -= 25;
+			}
+			else
+			{
+				position.y -= 50;
+			}
+		}
+		else
+		{
+			position.y -= 70;
+		}
+		UnityEngine.Object.Instantiate((GameObject)(object)UnityEngine.Resources.Load("Prefabs/WaterSurface_SplashUP", typeof(GameObject)), position, Quaternion.identity);
+		UnityEngine.Object.Instantiate((GameObject)(object)UnityEngine.Resources.Load("Prefabs/WaterSurface_SplashRing", typeof(GameObject)), position, Quaternion.identity);
+	}
+}

@@ -1,0 +1,180 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using Boo.Lang;
+using UnityEngine;
+using UnityScript.Lang;
+
+[Serializable]
+public class CamController : MonoBehaviour
+{
+	public static List<CamController> Mgrs = new List<CamController>();
+
+	private List<Transform> Positions;
+
+	public string DefaultLockObject;
+
+	private GameObject LockTarget;
+
+	private GameObject InitLockTarget;
+
+	private float PathFreq;
+
+	private float PathCurDist;
+
+	private float PathDist;
+
+	private Transform[] path;
+
+	private bool OnPath;
+
+	public virtual void Init()
+	{
+		Positions = new List<Transform>();
+		IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(transform);
+		while (enumerator.MoveNext())
+		{
+			object current = enumerator.Current;
+			Transform child;
+			Positions.Add((child = current as Transform));
+			UnityRuntimeServices.Update(enumerator, current);
+		}
+		Mgrs.Add(GetComponent("CamController") as CamController);
+	}
+
+	public virtual void Awake()
+	{
+		Init();
+	}
+
+	public virtual void SetCurrentCamera(float time)
+	{
+		SetCurrentCamera(time, null, null);
+	}
+
+	public virtual void SetCurrentCamera(float time, GameObject callbacktarget, string callback)
+	{
+		if (Positions != null && Positions.Count != 0)
+		{
+			float num = time;
+			int index = UnityEngine.Random.Range(0, Positions.Count);
+			StopAllCams();
+			GameObject gameObject = Positions[index].gameObject;
+			CamPathPosition camPathPosition = gameObject.GetComponent("CamPathPosition") as CamPathPosition;
+			if (num == -1)
+			{
+				num = camPathPosition.Time;
+			}
+			if ((bool)gameObject.transform.Find("LookAt"))
+			{
+				LockTarget = gameObject.transform.Find("LookAt").gameObject;
+			}
+			else if ((bool)gameObject.transform.Find("InitLookAt"))
+			{
+				InitLockTarget = gameObject.transform.Find("InitLookAt").gameObject;
+				UnityEngine.Camera.main.transform.LookAt(InitLockTarget.transform.position);
+			}
+			else if (DefaultLockObject != string.Empty)
+			{
+				LockTarget = GameObject.Find(DefaultLockObject);
+			}
+			if ((bool)camPathPosition)
+			{
+				path = camPathPosition.GetPath();
+				if (camPathPosition.SnapCamera)
+				{
+					UnityEngine.Camera.main.transform.position = path[0].position;
+					if ((bool)LockTarget)
+					{
+						UnityEngine.Camera.main.transform.LookAt(LockTarget.transform.position);
+					}
+				}
+				if (camPathPosition.MatchFinalRotation)
+				{
+					GameObject gameObject2 = UnityEngine.Camera.main.gameObject;
+					Hash hash = new Hash();
+					hash.Add("rotation", camPathPosition.GetLastPoint());
+					hash.Add("time", num - 0.1f);
+					hash.Add("delay", camPathPosition.Delay + 0.1f);
+					hash.Add("easetype", camPathPosition.Ease);
+					hash.Add("looptype", camPathPosition.Loop);
+					iTween.RotateTo(gameObject2, hash);
+				}
+				if (camPathPosition.Time > 0)
+				{
+					num = camPathPosition.Time;
+				}
+				if ((bool)callbacktarget && !string.IsNullOrEmpty(callback))
+				{
+					GameObject gameObject3 = UnityEngine.Camera.main.gameObject;
+					Hash hash2 = new Hash();
+					hash2.Add("path", path);
+					hash2.Add("oncompletetarget", callbacktarget);
+					hash2.Add("oncomplete", callback);
+					hash2.Add("orienttopath", camPathPosition.OrientToPath);
+					hash2.Add("time", num);
+					hash2.Add("delay", camPathPosition.Delay);
+					hash2.Add("easetype", camPathPosition.Ease);
+					hash2.Add("looptype", camPathPosition.Loop);
+					iTween.MoveTo(gameObject3, hash2);
+				}
+				else
+				{
+					GameObject gameObject4 = UnityEngine.Camera.main.gameObject;
+					Hash hash3 = new Hash();
+					hash3.Add("path", path);
+					hash3.Add("orienttopath", camPathPosition.OrientToPath);
+					hash3.Add("time", num);
+					hash3.Add("delay", camPathPosition.Delay);
+					hash3.Add("easetype", camPathPosition.Ease);
+					hash3.Add("looptype", camPathPosition.Loop);
+					iTween.MoveTo(gameObject4, hash3);
+				}
+			}
+			else
+			{
+				UnityEngine.Camera.main.transform.position = gameObject.transform.position;
+			}
+		}
+	}
+
+	public virtual void StopAllCams()
+	{
+		if (Mgrs != null)
+		{
+			for (int i = 0; i < Mgrs.Count; i++)
+			{
+				Mgrs[i].StopCam();
+			}
+		}
+	}
+
+	public virtual void Destroy()
+	{
+		if (Mgrs != null)
+		{
+			Mgrs = null;
+		}
+	}
+
+	public virtual void StopCam()
+	{
+		iTween.Stop(UnityEngine.Camera.main.gameObject);
+		path = null;
+		InitLockTarget = null;
+		LockTarget = null;
+	}
+
+	public virtual void LateUpdate()
+	{
+		if ((bool)InitLockTarget)
+		{
+			UnityEngine.Camera.main.transform.LookAt(InitLockTarget.transform.position);
+			InitLockTarget = null;
+		}
+		if ((bool)LockTarget)
+		{
+			UnityEngine.Camera.main.transform.LookAt(LockTarget.transform.position);
+		}
+	}
+}

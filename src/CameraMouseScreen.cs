@@ -1,0 +1,108 @@
+using System;
+using Boo.Lang;
+using UnityEngine;
+
+[Serializable]
+public class CameraMouseScreen : MonoBehaviour
+{
+	public GameObject OnMouseDownRef;
+
+	public GameObject OnMouseMoveRef;
+
+	public GameObject OnMouseUpRef;
+
+	public GameObject OnMouseFollowRef;
+
+	public bool LeaveActive;
+
+	public GameObject OnMouseDownObj;
+
+	public GameObject OnMouseMoveObj;
+
+	public GameObject OnMouseUpObj;
+
+	public GameObject OnMouseFollowObj;
+
+	private Vector2 lastMousePosition;
+
+	private bool mouseClicked;
+
+	private bool mouseReleased;
+
+	public CameraMouseScreen()
+	{
+		LeaveActive = true;
+	}
+
+	public virtual void Start()
+	{
+		lastMousePosition = Input.mousePosition;
+		if ((bool)OnMouseDownRef)
+		{
+			OnMouseDownObj = UnityEngine.Object.Instantiate(OnMouseDownRef, transform.position, transform.rotation) as GameObject;
+			OnMouseDownObj.renderer.enabled = false;
+		}
+		if ((bool)OnMouseFollowRef)
+		{
+			OnMouseFollowObj = UnityEngine.Object.Instantiate(OnMouseFollowRef, transform.position, transform.rotation) as GameObject;
+			OnMouseFollowObj.renderer.enabled = false;
+		}
+		if ((bool)OnMouseUpRef)
+		{
+			OnMouseUpObj = UnityEngine.Object.Instantiate(OnMouseUpRef, transform.position, transform.rotation) as GameObject;
+			OnMouseUpObj.renderer.enabled = false;
+		}
+		if ((bool)OnMouseMoveRef)
+		{
+			OnMouseMoveObj = UnityEngine.Object.Instantiate(OnMouseMoveRef, transform.position, transform.rotation) as GameObject;
+			OnMouseMoveObj.renderer.enabled = false;
+		}
+	}
+
+	public virtual void Update()
+	{
+		Vector3 position = camera.ScreenPointToRay(new Vector3(Input.mousePosition.x, Input.mousePosition.y, camera.nearClipPlane)).GetPoint(camera.nearClipPlane);
+		if ((bool)OnMouseFollowObj)
+		{
+			OnMouseFollowObj.transform.position = position;
+			OnMouseFollowObj.active = LeaveActive;
+		}
+		if ((bool)OnMouseMoveObj)
+		{
+			if (Input.mousePosition != (Vector3)lastMousePosition)
+			{
+				OnMouseMoveObj.transform.position = position;
+				OnMouseMoveObj.active = true;
+			}
+			else
+			{
+				OnMouseMoveObj.active = LeaveActive;
+			}
+		}
+		if ((bool)OnMouseDownObj)
+		{
+			if (Input.GetMouseButton(0))
+			{
+				OnMouseDownObj.transform.position = position;
+				OnMouseDownObj.active = true;
+			}
+			else
+			{
+				OnMouseDownObj.active = LeaveActive;
+			}
+		}
+		if ((bool)OnMouseUpObj)
+		{
+			if (!Input.GetMouseButton(0))
+			{
+				OnMouseUpObj.transform.position = position;
+				OnMouseUpObj.active = true;
+			}
+			else
+			{
+				OnMouseUpObj.active = LeaveActive;
+			}
+		}
+		lastMousePosition = Input.mousePosition;
+	}
+}

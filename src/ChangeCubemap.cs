@@ -1,0 +1,50 @@
+using System;
+using UnityEngine;
+
+[Serializable]
+public class ChangeCubemap : MonoBehaviour
+{
+	public Cubemap UserMapOverride;
+
+	public string TextureName;
+
+	public ChangeCubemap()
+	{
+		TextureName = "_SphereMap";
+	}
+
+	public virtual void Awake()
+	{
+		if ((bool)UserMapOverride)
+		{
+			changeMap(UserMapOverride);
+		}
+	}
+
+	public virtual void changeMap(Cubemap mat)
+	{
+		int num = 0;
+		if ((bool)renderer)
+		{
+			for (; num < ((Array)renderer.materials).Length; num++)
+			{
+				renderer.materials[num].SetTexture(TextureName, mat);
+			}
+		}
+	}
+
+	public virtual void changeTexture(Texture mat)
+	{
+		int num = 0;
+		if ((bool)renderer)
+		{
+			for (; num < ((Array)renderer.materials).Length; num++)
+			{
+				if (renderer.materials[num].HasProperty(TextureName))
+				{
+					renderer.materials[num].SetTexture(TextureName, mat);
+				}
+			}
+		}
+	}
+}

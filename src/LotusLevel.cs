@@ -1,0 +1,89 @@
+#pragma warning disable 168
+#pragma warning disable 219
+using System;
+using Boo.Lang;
+using Boo.Lang.Runtime;
+using System.Collections;
+using UnityEngine;
+using UnityScript.Lang;
+using UnityBuiltins = UnityScript.Lang.UnityBuiltins;
+
+
+[Serializable]
+public class LotusLevel : MonoBehaviour
+{
+	public GameObject LeftDoor;
+
+	public GameObject RightDoor;
+
+	public GameObject GongSound;
+
+	public GameObject Gong;
+
+	public bool EnableSound;
+
+	public virtual void ResetPlayer()
+	{
+		EnableSound = true;
+		if (Gong.transform.parent != transform.parent)
+		{
+			Gong.transform.parent = transform.parent;
+		}
+		OpenDoors();
+	}
+
+	public virtual void ResetFrame()
+	{
+		EnableSound = true;
+		if (Gong.transform.parent != transform.parent)
+		{
+			Gong.transform.parent = transform.parent;
+		}
+		OpenDoors();
+	}
+
+	public virtual void ScoreCard()
+	{
+		CloseDoors();
+	}
+
+	public virtual void OpenDoors()
+	{
+		GameObject gameObject = LeftDoor;
+		System.Collections.Hashtable hashtable = new Hash();
+		hashtable.Add("x", 150);
+		hashtable.Add("easetype", "easeOutSine");
+		hashtable.Add("time", 4);
+		iTween.MoveTo(gameObject, hashtable);
+		GameObject gameObject2 = RightDoor;
+		System.Collections.Hashtable hashtable2 = new Hash();
+		hashtable2.Add("x", -150);
+		hashtable2.Add("easetype", "easeOutSine");
+		hashtable2.Add("time", 4);
+		iTween.MoveTo(gameObject2, hashtable2);
+	}
+
+	public virtual void CloseDoors()
+	{
+		GameObject gameObject = LeftDoor;
+		System.Collections.Hashtable hashtable = new Hash();
+		hashtable.Add("x", 0);
+		hashtable.Add("easetype", "easeOutBounce");
+		hashtable.Add("time", 5);
+		iTween.MoveTo(gameObject, hashtable);
+		GameObject gameObject2 = RightDoor;
+		System.Collections.Hashtable hashtable2 = new Hash();
+		hashtable2.Add("x", 0);
+		hashtable2.Add("easetype", "easeOutBounce");
+		hashtable2.Add("time", 5);
+		iTween.MoveTo(gameObject2, hashtable2);
+	}
+
+	public virtual void DoActivateTrigger()
+	{
+		if (PlayerPrefs.GetInt("SOUND") == 1 && EnableSound)
+		{
+			GongSound.audio.Play();
+		}
+	}
+}

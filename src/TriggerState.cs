@@ -1,0 +1,76 @@
+using UnityEngine;
+
+[System.Serializable]
+public class TriggerState : MonoBehaviour
+{
+    public AudioClip[] sounds;
+
+    public virtual new void Play(string state)
+    {
+        if (animation && !animation.isPlaying)
+        {
+            if ((state != string.Empty) && ((bool)animation[state]))
+            {
+                animation.Play(state);
+            }
+        }
+    }
+
+    public virtual new void PlaySound(string soundName)
+    {
+        if (!audio)
+        {
+            return;
+        }
+
+        if ((name == soundName) && (!audio.isPlaying))
+        {
+            Debug.Log("play " + soundName);
+            audio.Play();
+        }
+    }
+
+    public virtual new void PlayRandomSound(string soundName)
+    {
+        if (!audio)
+        {
+            return;
+        }
+
+        if (name == soundName)
+        {
+            int _randomClip = Random.Range(0, sounds.Length);
+            audio.clip = sounds[_randomClip];
+            audio.Play();
+        }
+    }
+
+    public virtual new void StopSound(string soundName)
+    {
+        if (!audio)
+        {
+            return;
+        }
+
+        if (name == soundName)
+        {
+            if ((name == soundName) || (soundName == string.Empty))
+            {
+                if (audio.isPlaying)
+                {
+                    audio.Stop();
+                }
+            }
+        }
+    }
+
+    public virtual new void OnTriggerEnter(Collider other)
+    {
+        if (!audio)
+        {
+            return;
+        }
+
+        PlayRandomSound(name);
+    }
+}
