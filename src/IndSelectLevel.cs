@@ -17,6 +17,7 @@ public class IndSelectLevel : MonoBehaviour {
 		BtnRef = (UIStateToggleBtn)GetComponent("UIStateToggleBtn");
 		if(LevelInd == null)
 			LevelInd = new List<UIStateToggleBtn>();
+		LevelInd.Add(BtnRef);
 	}
 	
 	public virtual void OnDestroy() {

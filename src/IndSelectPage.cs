@@ -15,6 +15,7 @@ public class IndSelectPage : MonoBehaviour {
 		ParentPanel = (BallSelection)GameObject.Find("BallSelect_Panel").GetComponent("BallSelection");
 		
 		BtnRef = (UIStateToggleBtn)GetComponent("UIStateToggleBtn");
+		PageInd.Add(BtnRef);
 	}
 	
 	public virtual void Start() {

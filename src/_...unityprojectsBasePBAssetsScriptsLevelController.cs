@@ -136,7 +136,7 @@ public class LevelController : MonoBehaviour
 	public LocalHighscore LocalHighScoreRef;
 	public GameObject GPBtn;
 	private bool HidePins = false;
-	public playState Rolling_SND;
+	public TriggerState Rolling_SND;
 	public GameObject HighLightButton;
 	public GameObject[] OptionsButtons;
 	public GameObject[] Panels;
@@ -151,6 +151,11 @@ public class LevelController : MonoBehaviour
 	private bool fullScreenChanged = false;
 
 
+	public virtual IEnumerator Start() {
+		Application.LoadLevelAdditive(PlayerPrefs.GetString("SelectedLevel"));
+		yield return null;
+		StartCoroutine(Init());
+	}
 	public virtual IEnumerator Init() {
 		Resources.UnloadUnusedAssets();
 		Debug.Log("Init Level");
@@ -1385,8 +1390,8 @@ public class LevelController : MonoBehaviour
 	public virtual void SPLIT() {
 		IsSplit = true;
 		PlayReward("Split");
-		int ts = PlayerPrefs.GetInt("stTotalGamesPlayed")+1;
-		PlayerPrefs.SetInt("stTotalGamesPlayed", ts);
+		int ts = PlayerPrefs.GetInt("stSplitTotal")+1;
+		PlayerPrefs.SetInt("stSplitTotal", ts);
 		
 		int ID = PlayerPrefs.GetInt("CurrentPlayer");
 		int tss = PlayerPrefs.GetInt("User_" + ID + "stSplitTotal");
