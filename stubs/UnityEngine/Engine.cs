@@ -391,10 +391,12 @@ namespace UnityEngine
 		public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
 		public static bool isEditor { get { return false; } }
 		public static string loadedLevelName { get; internal set; } = "";
-		public static void LoadLevel(string name) { EngineLoop.pendingLevel = name; EngineLoop.pendingOperation = null; }
+		public static void LoadLevel(string name) { EngineLoop.pendingLevel = name; EngineLoop.pendingOperation = null; EngineLoop.pendingFrame = Time.frameCount + 1; }
+		// the old scene keeps running one more frame while an asynchronous load is under way
 		public static AsyncOperation LoadLevelAsync(string name)
 		{
 			LoadLevel(name);
+			EngineLoop.pendingFrame++;
 			return EngineLoop.pendingOperation = new AsyncOperation();
 		}
 		public static void LoadLevelAdditive(string name) { EngineLoop.BuildScene(name); }
@@ -450,6 +452,7 @@ namespace UnityEngine
 		internal static int buildingAsset, loading;
 		internal static readonly List<Component> deferred = new List<Component>();
 		internal static string pendingLevel;
+		internal static int pendingFrame;
 		internal static AsyncOperation pendingOperation;
 		static readonly Dictionary<string, Type> types = new Dictionary<string, Type>();
 
@@ -472,7 +475,7 @@ namespace UnityEngine
 			Time.time += Time.deltaTime;
 			Time.realtimeSinceStartup += dt;
 			Time.frameCount++;
-			if (pendingLevel != null)
+			if (pendingLevel != null && Time.frameCount >= pendingFrame)
 			{
 				string level = pendingLevel;
 				AsyncOperation op = pendingOperation;
