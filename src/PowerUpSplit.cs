@@ -1,12 +1,9 @@
 using UnityEngine;
 
 [System.Serializable]
-public class PowerUpSplit : MonoBehaviour {
+public class PowerUpSplit : PowerUpTap {
 	
 	BallController BallCtrl;
-	bool isReady;
-	bool effectDone;
-	bool isTooLate;
 	public float SplitOffset = 40;
 	
 	GameObject Extra1;
@@ -17,39 +14,7 @@ public class PowerUpSplit : MonoBehaviour {
 		BallCtrl = (BallController)GetComponent("BallController");
 	}
 	
-	public void Rolling () {
-		Invoke("PowerUpReady", 1);
-	}
-	
-	public void PowerUpReady () {
-		isReady = true;
-	}
-	
-	public void TooLate () {
-		isTooLate = true;
-	}
-	
-	public void Gutterball () {
-		TooLate();
-	}
-	
-	public void Update () {
-		if (!isReady || effectDone || isTooLate)
-			return;
-		
-		if (Input.GetMouseButton(0)) {
-			effectDone = true;
-			Split();
-		}
-	}
-	
-	public void Split () {
-		int currentPlayer = PlayerPrefs.GetInt("CurrentPlayer");
-		int powusesUsed = PlayerPrefs.GetInt("User_"+currentPlayer+"stPowerUpsUsed");
-		PlayerPrefs.SetInt("User_"+currentPlayer+"stPowerUpsUsed", powusesUsed + 1);
-		int ballsLeft = PlayerPrefs.GetInt("PowerUpSplit");
-		PlayerPrefs.SetInt("PowerUpSplit", Mathf.Max(ballsLeft-1, 0));
-		
+	public override void Use () {
 		// both copies are made before Extra1/2 are set, so theirs stay empty
 		GameObject a = MakeBall(-SplitOffset);
 		GameObject b = MakeBall(SplitOffset);
