@@ -883,10 +883,6 @@ public class LevelController : MonoBehaviour
 
 		SpriteText  tempstFinal = (sc.transform.Find("GoldPinTotal").GetComponent("SpriteText") as SpriteText);
 		tempstFinal.Text = "" + PlayerData[CurrentPlayer].GoldenPins;
-		int skPins = PlayerData[CurrentPlayer].GoldenPins;
-		if (PlayerPrefs.HasKey("skPinsEarned"))
-			skPins += PlayerPrefs.GetInt("skPinsEarned");
-		PlayerPrefs.SetInt("skPinsEarned",skPins);
 	}
 	// initialize player structure
 	public virtual void initPlayerData (int pos, string playerName) {
@@ -1469,7 +1465,7 @@ public class LevelController : MonoBehaviour
 			splitstatus = PinSetup.CheckForSplits();
 	
 		if (splitstatus != "") {
-			if (splitstatus == "SPLIT710") {
+			if (splitstatus == "7-10 Split") {
 				Message("SPLIT710");
 				SplitType.Text = "7-10 Split";
 			} else {
