@@ -166,7 +166,7 @@ public void GoldPinsAchievement(int gamepins) {
 public void SplitAchievement(string splitname) {
 
 	Debug.Log("Split Achievement: "+ splitname);
-	if (splitname == "Goal Posts") {
+	if (splitname == "7-10 Split") {
 		AwardAchievement("split_goalpost",100);
 	}
 	else if (splitname == "Cincinnati") {
