@@ -74,7 +74,7 @@ public class LocalHighscore : MonoBehaviour
 			for (int i = 0; i < Levels.Length; i++)
 			{
 				string levelTemp = Levels[i] + "D";
-				for (int j = 0; j < 4; j++)
+				for (int j = 0; j < HighScoreCount; j++)
 				{
 					PlayerPrefs.SetInt(j + "Score" + levelTemp, 0);
 					PlayerPrefs.SetString(j + "ScoreName" + levelTemp, string.Empty);
