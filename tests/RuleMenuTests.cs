@@ -76,7 +76,7 @@ public class RuleMenuTests
 		Assert.Equal(2, Scores.SubmitScore("Tie", 90, "BarnyardA"));
 		Assert.Equal(-1, Scores.SubmitScore("Low", 19, "BarnyardA"));
 		Assert.Equal(new object[] { 100, 90, 90, 80, 75, 70, 60, 50, 40, 30 }, Table("BarnyardA", "Score"));
-		// today's table is cleared to four empty rows; a fifth score pushed down fills a row it never had
+		// today's table: a fifth score pushes the four others down
 		foreach (int s in new[] { 50, 40, 30, 20 }) Scores.SubmitScore("D" + s, s, "CosmicD");
 		Assert.Equal(0, Scores.SubmitScore("D60", 60, "CosmicD"));
 		Assert.Equal(new object[] { "D60", "D50", "D40", "D30", "D20" }, Table("CosmicD", "ScoreName").Take(5));
@@ -87,13 +87,13 @@ public class RuleMenuTests
 	public void TodaysTableIsClearedOnANewDayOnly()
 	{
 		Menu();
-		Scores.SubmitScore("Ann", 120, "LotusD");
+		foreach (int s in new[] { 120, 110, 100, 90, 80 }) Scores.SubmitScore("Ann", s, "LotusD");
 		Scores.SubmitScore("Ann", 120, "LotusA");
 		Run("load Main_Menu");
 		Assert.Equal("Ann", Pref("0ScoreNameLotusD"));
 		PlayerPrefs.SetInt("CurrentDay", DateTime.Now.DayOfYear % 366 + 1);
 		Run("load Main_Menu", "send HighScores SetCurrentTable Lotus", "send HighScores SetDailyMode");
-		Assert.Equal(new object[] { 0, 0, 0, 0 }, Table("LotusD", "Score").Take(4));
+		Assert.Equal(Enumerable.Repeat((object)0, 10), Table("LotusD", "Score"));
 		Assert.Equal("No scores today.", Text("NameField"));
 		Assert.Equal("Ann", Pref("0ScoreNameLotusA"));
 		Assert.Equal(DateTime.Now.DayOfYear, Pref("CurrentDay"));

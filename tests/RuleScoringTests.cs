@@ -80,6 +80,8 @@ public class RuleScoringTests
 		Assert.Equal("Cy", Text("EndGameName"));
 		Assert.Equal("Score: 9", Text("EndGameScore"));
 		Assert.Equal("GP: 1", Text("EndGameGPins"));
+		// the golden pins of the game are banked once
+		Assert.Equal(2, Pref("skPinsEarned"));
 		Run("send LevelController FinalGameOver", "wait 1");
 		Assert.Equal(new[] { 160f, 100f, 40f }, new[] { 3, 2, 1 }.Select(i => HostCommands.Find("Player" + i + "_Scorecard").transform.localPosition.y));
 		Assert.Equal("-1,-1,-1,", Pref("ScoreHighlightsA"));
