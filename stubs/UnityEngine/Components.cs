@@ -5,7 +5,6 @@ using System.Linq;
 namespace UnityEngine
 {
 	public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
-	public enum Space { World, Self }
 	public enum QualityLevel { Fastest, Fast, Simple, Good, Beautiful, Fantastic }
 	public enum TextureFormat { Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
 
@@ -34,7 +33,6 @@ namespace UnityEngine
 
 		public void Sleep() { sleeping = true; velocity = angularVelocity = Vector3.zero; }
 		public bool IsSleeping() { return sleeping; }
-		public void WakeUp() { sleeping = false; }
 		public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
 		public void AddForce(Vector3 force, ForceMode mode) { velocity += Change(force, mode); }
 		public void AddForce(float x, float y, float z, ForceMode mode) { AddForce(new Vector3(x, y, z), mode); }
@@ -163,8 +161,6 @@ namespace UnityEngine
 
 	public class Light : Behaviour
 	{
-		public float intensity = 1, range = 10;
-		public Color color = Color.white;
 		public int cullingMask = -1;
 	}
 
@@ -195,11 +191,9 @@ namespace UnityEngine
 	public class Animation : Behaviour
 	{
 		public AnimationClip clip;
-		AnimationClip[] clips = new AnimationClip[0];
 		float endTime = float.NegativeInfinity;
 
-		public void AddClip(AnimationClip clip, string newName) { clips = clips.Where(c => c.name != newName).Append(new AnimationClip(newName, clip.length)).ToArray(); }
-		AnimationClip Find(string name) { return clip != null && clip.name == name ? clip : clips.FirstOrDefault(c => c.name == name); }
+		AnimationClip Find(string name) { return clip != null && clip.name == name ? clip : null; }
 		public AnimationState this[string name] { get { AnimationClip c = Find(name); return c == null ? null : new AnimationState(name, c.length); } }
 		public bool isPlaying { get { return Time.time < endTime; } }
 		public bool Play() { return clip != null && Play(clip.name); }

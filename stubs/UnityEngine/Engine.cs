@@ -291,11 +291,9 @@ namespace UnityEngine
 
 	public static class Input
 	{
-		internal static readonly bool[] buttons = new bool[3], previous = new bool[3];
+		internal static readonly bool[] buttons = new bool[3];
 		public static Vector3 mousePosition;
 		public static bool GetMouseButton(int button) { return buttons[button]; }
-		public static bool GetMouseButtonDown(int button) { return buttons[button] && !previous[button]; }
-		public static bool GetMouseButtonUp(int button) { return !buttons[button] && previous[button]; }
 	}
 
 	public static class Screen
@@ -307,7 +305,6 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static void Log(object message) { Console.Error.WriteLine(message); }
-		public static void LogWarning(object message) { Console.Error.WriteLine("Warning: " + message); }
 		public static void LogError(object message)
 		{
 			EngineLoop.ErrorCount++;
@@ -463,7 +460,7 @@ namespace UnityEngine
 			Resources.prefabs.Clear(); PlayerPrefs.DeleteAll();
 			pendingLevel = null; pendingOperation = null; loading = 0;
 			Time.time = Time.deltaTime = Time.realtimeSinceStartup = 0; Time.timeScale = 1; Time.frameCount = 0;
-			Array.Clear(Input.buttons, 0, 3); Array.Clear(Input.previous, 0, 3);
+			Array.Clear(Input.buttons, 0, 3);
 			ErrorCount = 0; Errors.Clear();
 			Application.loadedLevelName = "";
 			Physics.gravity = new Vector3(0, -9.81f, 0);
@@ -499,7 +496,6 @@ namespace UnityEngine
 				destroyQueue.Remove(d);
 				DestroyNow(d.Key);
 			}
-			Array.Copy(Input.buttons, Input.previous, 3);
 		}
 
 		// enabled behaviours of active scene objects that have been woken
