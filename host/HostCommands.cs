@@ -36,7 +36,7 @@ public static class HostCommands
 				case "click": Click(w.Length > 2 ? float.Parse(w[1], CultureInfo.InvariantCulture) : Screen.width / 2f, w.Length > 2 ? float.Parse(w[2], CultureInfo.InvariantCulture) : Screen.height / 2f); break;
 				case "pins": LanePhysics.Choose(rest); break;
 				case "throw": Throw(w.Length > 1 ? float.Parse(w[1], CultureInfo.InvariantCulture) : 0); break;
-				case "send": Send(w.Skip(1).ToArray()); break;
+				case "send": Send(w.Skip(1).ToArray()); Frame(); break;
 				case "load": Application.LoadLevel(rest); Frame(); break;
 				case "show": Show(rest); break;
 				case "prefs": foreach (string k in w.Skip(1)) Out.Append(k).Append(" = ").Append(Value(EngineLoop.Pref(k))).Append('\n'); break;
@@ -135,6 +135,11 @@ public static class HostCommands
 		{
 			GameObject g = Find(string.Join(" ", w.Take(n)));
 			if (g == null) continue;
+			// a button can't be tapped while it is hidden or when the game took its collider away
+			UIStateToggleBtn button = EngineLoop.SceneObjects.Select(o => o.GetComponent<UIStateToggleBtn>()).FirstOrDefault(b =>
+				b && b.methodToInvoke == w[n] && b.scriptWithMethodToInvoke && b.scriptWithMethodToInvoke.gameObject == g);
+			if (button && (!button.collider || !button.gameObject.active)) { Out.Append(button.name).Append(" can't be tapped\n"); return; }
+			if (button) button.ToggleState();
 			if (w.Length > n + 1) g.SendMessage(w[n], string.Join(" ", w.Skip(n + 1)));
 			else g.SendMessage(w[n]);
 			return;

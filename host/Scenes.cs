@@ -178,14 +178,21 @@ public static class Scenes
 		GameObject p = Go("Settings_Panel", mgr);
 		s.SettingsGroup = p;
 		s.LevelControl = lc;
-		s.CheckBox_Music = Toggle("CheckBox_Music", p);
-		s.CheckBox_Sound = Toggle("CheckBox_Sound", p);
-		s.CheckBox_Commentary = Toggle("CheckBox_Commentary", p);
-		s.CheckBox_Tutorial = Toggle("CheckBox_Tutorial", p);
-		s.CheckBox_Fullscreen = Toggle("CheckBox_Fullscreen", p);
-		s.CheckBox_Replay = Toggle("CheckBox_Replay", p);
-		s.CheckBox_FollowMode = Toggle("CheckBox_FollowMode", p);
-		s.CheckBox_Steering = Toggle("CheckBox_Steering", p);
+		Func<string, string, UIStateToggleBtn> box = (name, method) =>
+		{
+			UIStateToggleBtn b = Toggle(name, p);
+			b.scriptWithMethodToInvoke = s;
+			b.methodToInvoke = method;
+			return b;
+		};
+		s.CheckBox_Music = box("CheckBox_Music", "ToggleMusic");
+		s.CheckBox_Sound = box("CheckBox_Sound", "ToggleSound");
+		s.CheckBox_Commentary = box("CheckBox_Commentary", "ToggleCommentary");
+		s.CheckBox_Tutorial = box("CheckBox_Tutorial", "ToggleTut");
+		s.CheckBox_Fullscreen = box("CheckBox_Fullscreen", "ToggleFullscreen");
+		s.CheckBox_Replay = box("CheckBox_Replay", "ToggleReplay");
+		s.CheckBox_FollowMode = box("CheckBox_FollowMode", "ToggleFollowMode");
+		s.CheckBox_Steering = box("CheckBox_Steering", "ToggleSteering");
 		s.UpgradeBtn = Button("Upgrade_Btn", p);
 		return s;
 	}

@@ -111,12 +111,15 @@ public class JobTests : IDisposable
 	[Fact]
 	public void J6_SettingsToggleAndShowTheirStatesSteeringIsLockedAndUpgradeOpensTheBuyAddress()
 	{
-		Run("wait 1", "send Settings ToggleMusic", "send Settings ToggleCommentary", "send Settings Upsell");
+		Run("wait 1", "send Menu Panels BringInImmediate Settings_Panel", "send Settings SetToggleMenu", "send Settings ToggleMusic",
+			"send Settings ToggleCommentary", "send Settings Upsell");
+		// the free edition took the steering box's collider away: it can't be tapped
+		Assert.Equal("CheckBox_Steering can't be tapped\n", Then("send Settings ToggleSteering"));
 		Assert.Contains("OpenURL (no browser here): http://www.studio.example", Log);
-		Assert.Equal("MUSIC = 0\nCOMM = 0\nSOUND = 1\n", Then("prefs MUSIC COMM SOUND"));
+		Assert.Equal("MUSIC = 0\nCOMM = 0\nSOUND = 1\nSTEER_1 = (none)\n", Then("prefs MUSIC COMM SOUND STEER_1"));
 		Assert.Contains("  CheckBox_Music [state 0]\n  CheckBox_Sound [state 1]\n  CheckBox_Commentary [state 0]\n  CheckBox_Tutorial [state 1]\n"
 			+ "  CheckBox_Fullscreen [state 0]\n  CheckBox_Replay [state 0]\n  CheckBox_FollowMode [state 0]\n  CheckBox_Steering [state 0]\n  Upgrade_Btn\n",
-			Then("send Settings SetToggleMenu", "show Settings_Panel"));
+			Then("show Settings_Panel"));
 		Clean();
 	}
 

@@ -34,6 +34,8 @@ public class DynamicFontSizeSpriteText : SpriteText { }
 public class UIStateToggleBtn : MonoBehaviour
 {
 	public int stateCount = 2;
+	public MonoBehaviour scriptWithMethodToInvoke;	// a tap calls this method of this script (when the button has a collider to tap)
+	public string methodToInvoke = "";
 	int state;
 
 	public int StateNum { get { return state; } }
