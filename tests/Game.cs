@@ -20,9 +20,12 @@ public static class Game
 	public static string NewGame(string lane = "Barnyard", params string[] names)
 	{
 		if (names.Length == 0) names = new[] { "Alice" };
-		string output = Run("wait 3");
-		for (int i = 0; i < names.Length; i++)
-			output += Then("send Name_Selection" + (i + 1) + " SelectForGame", "send Menu System EnterName " + names[i]);
-		return output + Then("send " + lane + " SelectLevel", "send Menu System Ready", "wait 1", "send LevelController SkipTut");
+		return Run("wait 3") + Pick(names) + Then("send " + lane + " SelectLevel", "send Menu System Ready", "wait 1", "send LevelController SkipTut");
+	}
+
+	// in the menu: a new player in slots 1.. for each name, picked for the game and named
+	public static string Pick(params string[] names)
+	{
+		return string.Concat(names.Select((name, i) => Then("send Name_Selection" + (i + 1) + " SelectForGame", "send Menu System EnterName " + name)));
 	}
 }

@@ -7,17 +7,12 @@ using Xunit;
 
 internal static class RuleGame
 {
-	public static string Run(params string[] lines) { return string.Concat(lines.Select(HostCommands.Run)); }
+	public static string Run(params string[] lines) { return Game.Then(lines); }
 
 	// a fresh start, on to the main menu
-	public static void Menu() { HostCommands.Start(); Run("wait 3"); }
+	public static void Menu() { Game.Run("wait 3"); }
 
-	// new players in slots 1.. (picked for the game and named)
-	public static void Pick(params string[] names)
-	{
-		for (int i = 0; i < names.Length; i++)
-			Run("send Name_Selection" + (i + 1) + " SelectForGame", "send Menu System EnterName " + names[i]);
-	}
+	public static void Pick(params string[] names) { Game.Pick(names); }
 
 	// Ready on the default lane, tutorial skipped; startFrame 9 starts every player at the tenth frame
 	public static LevelController Begin(int startFrame = 0)
