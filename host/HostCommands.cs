@@ -89,7 +89,7 @@ public static class HostCommands
 	}
 
 	// a ball waits at the start and the player may throw it
-	static bool Ready()
+	public static bool Ready()
 	{
 		LevelController lc = Level();
 		if (!lc || !lc.Player || !lc.Player.BowlingBall || lc.GetIsGamePaused() || !lc.Player.BowlingBall.rigidbody.isKinematic) return false;

@@ -32,22 +32,14 @@ internal static class RuleGame
 	public static string Text(string path) { return HostCommands.Find(path).GetComponent<SpriteText>().Text; }
 	public static object Pref(string key) { return EngineLoop.Pref(key); }
 
-	// a ball waits at the start, as the host's throw waits for it
-	public static bool Ready()
-	{
-		LevelController lc = Level;
-		if (!lc.Player.BowlingBall || lc.GetIsGamePaused() || !lc.Player.BowlingBall.rigidbody.isKinematic) return false;
-		string s = lc.getState();
-		return s == "ResetPlayer" || s == "ResetFrame" || s == "Ready";
-	}
-
 	public static void WaitFor(Func<bool> done)
 	{
 		for (int i = 0; i < 6000 && !done(); i++) HostCommands.Frame();
 		Assert.True(done());
 	}
 
-	public static void WaitReady() { WaitFor(Ready); }
+	// a ball waits at the start, as the host's throw waits for it
+	public static void WaitReady() { WaitFor(HostCommands.Ready); }
 
 	// the next ball: these pins fall ("x" all, "-" a gutter ball), thrown with this spin
 	public static void Roll(string pins, float spin = 0)
