@@ -94,7 +94,7 @@ public static class HostCommands
 		LevelController lc = Level();
 		if (!lc || !lc.Player || !lc.Player.BowlingBall || lc.GetIsGamePaused() || !lc.Player.BowlingBall.rigidbody.isKinematic) return false;
 		string s = lc.getState();
-		return s == "ResetPlayer" || s == "ResetFrame" || s == "Ready";
+		return s == "Aiming";
 	}
 
 	// waits for a ready ball, then swipes up the lane: spin is the sideways part (-1..1); the swipe is as long as

@@ -54,6 +54,7 @@ public class PlayerController : MonoBehaviour
 		InPlayBalls = 0;
 		RecordingSet = false;
 		Holding = false;
+		LevelControl.setState("Aiming");
 	}
 
 	public virtual void Update() {
@@ -66,7 +67,7 @@ public class PlayerController : MonoBehaviour
 			return;
 		}
 		string state = LevelControl.getState();
-		if (state != "ResetPlayer" && state != "ResetFrame" && state != "Ready" && state != "Hold")
+		if (state != "Aiming" && state != "Hold")
 			return;
 		if (down) {
 			Holding = true;
@@ -78,7 +79,7 @@ public class PlayerController : MonoBehaviour
 			if (swipe.y > Screen.height * MinSwipe)
 				Fire(swipe);
 			else
-				LevelControl.setState("Ready");
+				LevelControl.setState("Aiming");
 		}
 	}
 

@@ -103,6 +103,7 @@ public class JobTests : IDisposable
 		Then("wait 5", "send LevelController PauseGame", "send Page_2 SelectPage", "send LevelController SelectUnPause");
 		Assert.Equal("User_1stLastBall = \"BowlingBall_19\"\n", Then("prefs User_1stLastBall"));
 		Assert.StartsWith("MenuBgk (hidden)", Then("show MenuBgk"));
+		Assert.Equal("Left_Panel\n  PinIndicatorName \"Alice\"\n  PlayerFrameText \"\"\n  ScoreCardGPText\n  PowerUp_Btn\n", Then("show Left_Panel"));
 		Assert.Equal("BallSelect_Panel\n  BallName \"BowlingBall_19\"\n  Page_0 [state 0]\n  Page_1 [state 0]\n  Page_2 [state 1]\n  Page_3 [state 0]\n",
 			Then("send LevelController PauseGame", "show BallSelect_Panel"));
 		Clean();
