@@ -152,8 +152,10 @@ public class LevelController : MonoBehaviour
 
 
 	public virtual IEnumerator Start() {
+		enabled = false; // no Update before Init has set the game up
 		Application.LoadLevelAdditive(PlayerPrefs.GetString("SelectedLevel"));
 		yield return null;
+		enabled = true;
 		StartCoroutine(Init());
 	}
 	public virtual IEnumerator Init() {

@@ -121,6 +121,12 @@ public class JobTests : IDisposable
 		Assert.Contains("  CheckBox_Music [state 0]\n  CheckBox_Sound [state 1]\n  CheckBox_Commentary [state 0]\n  CheckBox_Tutorial [state 1]\n"
 			+ "  CheckBox_Fullscreen [state 0]\n  CheckBox_Replay [state 0]\n  CheckBox_FollowMode [state 0]\n  CheckBox_Steering [state 0]\n  Upgrade_Btn\n",
 			Then("show Settings_Panel"));
+		// fullscreen on from the menu, then off from the pause menu in a game: the game repositions without error
+		Then("send Settings ToggleFullscreen");
+		printed += Game.Pick("Alice");
+		Then("send Barnyard SelectLevel", "send Menu System Ready", "wait 1", "send LevelController SkipTut", "wait 5", "send LevelController PauseGame",
+			"send Options BringInImmediate Settings_Panel", "send Settings SetToggleMenu", "send Settings ToggleFullscreen", "wait 2");
+		Assert.False(Screen.fullScreen);
 		Clean();
 	}
 

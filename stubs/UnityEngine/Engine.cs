@@ -461,6 +461,7 @@ namespace UnityEngine
 			pendingLevel = null; pendingOperation = null; loading = 0;
 			Time.time = Time.deltaTime = Time.realtimeSinceStartup = 0; Time.timeScale = 1; Time.frameCount = 0;
 			Array.Clear(Input.buttons, 0, 3);
+			Screen.fullScreen = false;
 			ErrorCount = 0; Errors.Clear();
 			Application.loadedLevelName = "";
 			Physics.gravity = new Vector3(0, -9.81f, 0);
