@@ -1,5 +1,5 @@
 // The scenes and prefabs, built in code: the objects each script of src/ looks up, the fields it reads, placed
-// where its messages reach. The lane runs down -z: the ball waits at z 0, the head pin stands at z -2400.
+// where its messages reach. The lane runs down -z: the ball waits at z 0, the head pin stands at z -3200.
 using System;
 using System.IO;
 using System.Linq;
@@ -13,7 +13,7 @@ public static class Scenes
 	static readonly string[] SoundNames = { "Rolling_SND", "Contact_SND", "Gutter_SND", "1_Pin_SND", "2_Pin_SND", "4_Pin_SND", "6_Pin_SND",
 		"10_Pin_SND", "1_GoldPin_SND", "2_GoldPin_SND", "3_GoldPin_SND", "Net_SND", "Bomb_SND", "Perfect_SND", "SpinMeter1_SND",
 		"SpinMeter2_SND", "CrowdTrigger_SND", "Cheer_SND" };
-	public const float HeadPinZ = -2400;
+	public const float HeadPinZ = -3200;
 
 	public static void Register()
 	{

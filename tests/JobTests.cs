@@ -148,7 +148,7 @@ public class JobTests : IDisposable
 	{
 		NewGame();
 		Then(Rolls("1,2,3,4,5,6,8,9"));
-		Assert.Equal("SplitText \"7-10 Split\"\n", Then("wait 4", "show SplitText"));
+		Assert.Equal("SplitText \"7-10 Split\"\n", Then("wait 5", "show SplitText"));
 		Assert.Contains("PlayAudio SPLIT710", Log);
 		Then(Rolls("7,10"));
 		Assert.Equal("User_1stSplitTotal = 1\nUser_1stSplitPicksTotal = 1\nsplit_goalpost = 1\n", Then("wait 10", "prefs User_1stSplitTotal User_1stSplitPicksTotal split_goalpost"));
@@ -156,13 +156,13 @@ public class JobTests : IDisposable
 	}
 
 	[Fact]
-	public void J9_GoldPinsFollowTheStreakAndSpinDoublesThem()
+	public void J9_GoldPinsFollowTheStreakAndSpinDoublesAndTriplesThem()
 	{
 		NewGame();
 		Assert.Contains("GPMultiText \"2x\"", Then("pins x", "throw 0.8", "wait 3", "show SpinBase"));
-		Then(Rolls("x"));
-		// 1 gold pin x10 for the strike x2 for the spin, then 2 gold pins (a streak of 1) x10
-		Assert.Equal("GoldPinTotal (hidden) \"40\"\n", Then("wait 12", "show Score_Panel/GoldPinTotal"));
+		Assert.Contains("GPMultiText \"3x\"", Then("pins x", "throw 0.95", "wait 3", "show SpinBase"));
+		// 1 gold pin x10 for the strike x2 for the spin, then 2 gold pins (a streak of 1) x10 x3 for the hardest spin
+		Assert.Equal("GoldPinTotal (hidden) \"80\"\n", Then("wait 12", "show Score_Panel/GoldPinTotal"));
 		Clean();
 	}
 
@@ -208,7 +208,7 @@ public class JobTests : IDisposable
 	{
 		NewGame();
 		Assert.Equal("PowerTextHelp \"Tap to detonate\"\n", Then("wait 5", "send PowerUps AddBombPowerUp", "show PowerTextHelp"));
-		Then("throw", "wait 2", "click");	// no pins chosen: only the blast knocks any down
+		Then("throw", "wait 2.7", "click");	// no pins chosen: only the blast knocks any down
 		Then(Rolls("-"));
 		Assert.Matches("^[1-9] [1-9]-\\|", Card(Then("wait 12", "show Score_Panel")));
 		Assert.Equal("PowerUpBomb = 1\nUser_1stPowerUpsUsed = 1\n", Then("prefs PowerUpBomb User_1stPowerUpsUsed"));

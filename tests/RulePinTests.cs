@@ -76,10 +76,10 @@ public class RulePinTests
 	{
 		LevelController lc = Play("Ann");
 		string total() { WaitReady(); return Text("Score_Panel/GoldPinTotal"); }
-		// frame 1: one gold pin; a strike with full spin (x2 meter): 1 x 10 x 2
+		// frame 1: one gold pin; a strike with moderate spin (x2 meter): 1 x 10 x 2
 		WaitReady();
 		Assert.Single(Gold());
-		Roll("x", 0.95f);
+		Roll("x", 0.6f);
 		Assert.Equal("20", total());
 		Assert.Equal(2, Gold().Length);
 		// frame 2: a strike, no spin: 2 x 10
@@ -99,9 +99,8 @@ public class RulePinTests
 		Roll(List(gold[0], AllBut(gold)[0]));
 		Roll("-");
 		Assert.Equal("56", total());
-		// frame 5: a strike with the meter full (the ball reports a long spinning roll): 1 x 10 x 3
+		// frame 5: a strike with the hardest spin fills the meter: 1 x 10 x 3
 		Roll("x", 0.95f);
-		lc.UpdateSpinFactor(4000);
 		Assert.Equal("86", total());
 		NoErrors();
 	}
