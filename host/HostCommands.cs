@@ -36,6 +36,7 @@ public static class HostCommands
 				case "click": Click(w.Length > 2 ? float.Parse(w[1], CultureInfo.InvariantCulture) : Screen.width / 2f, w.Length > 2 ? float.Parse(w[2], CultureInfo.InvariantCulture) : Screen.height / 2f); break;
 				case "pins": LanePhysics.Choose(rest); break;
 				case "throw": Throw(w.Length > 1 ? float.Parse(w[1], CultureInfo.InvariantCulture) : 0); break;
+				case "drag": Drag(string.Join(" ", w.Skip(1).Take(w.Length - 3)), float.Parse(w[w.Length - 2], CultureInfo.InvariantCulture), float.Parse(w[w.Length - 1], CultureInfo.InvariantCulture)); break;
 				case "send": Send(w.Skip(1).ToArray()); Frame(); break;
 				case "load": Application.LoadLevel(rest); Frame(); break;
 				case "show": Show(rest); break;
@@ -112,6 +113,24 @@ public static class HostCommands
 		for (int i = 1; i <= 4; i++) { EngineLoop.SetMousePosition(a + d * (i / 4f)); Frame(); }
 		EngineLoop.SetMouseButton(0, false);
 		Frame();
+	}
+
+	// presses where the object is on the screen, moves the pointer by dx, dy pixels over a few frames, releases;
+	// prints where the object went
+	static void Drag(string name, float dx, float dy)
+	{
+		GameObject g = Find(name);
+		if (g == null || !Camera.main) { Out.Append("no object ").Append(name).Append('\n'); return; }
+		Vector3 from = g.transform.position, p = Camera.main.WorldToScreenPoint(from);
+		p.z = 0;
+		EngineLoop.SetMousePosition(p);
+		Frame();
+		EngineLoop.SetMouseButton(0, true);
+		Frame();
+		for (int i = 1; i <= 4; i++) { EngineLoop.SetMousePosition(p + new Vector3(dx, dy, 0) * (i / 4f)); Frame(); }
+		EngineLoop.SetMouseButton(0, false);
+		Frame();
+		Out.Append(g.name).Append(" moved from ").Append(from).Append(" to ").Append(g.transform.position).Append('\n');
 	}
 
 	// an object by name (or path "a/b"), active ones first; null when there is none

@@ -279,7 +279,7 @@ public static class Scenes
 		GameObject camObj = Go("Main Camera", root, 0, 120, 400);
 		camObj.tag = "MainCamera";
 		camObj.transform.rotation = Quaternion.Euler(10, 180, 0);
-		Add<Camera>(camObj);
+		Add<Camera>(camObj).farClipPlane = 5000;	// past the lane's end
 		Add<SmoothFollowLocked>(camObj);
 		GameObject gui = Go("GUI Camera", root);
 		Camera guiCam = Add<Camera>(gui);
@@ -474,6 +474,8 @@ public static class Scenes
 			l.Gong = Visual("Gong", ls, 0, 200, HeadPinZ - 500);
 			l.Gong.renderer.sharedMaterial = new Material((Shader)null);
 			Add<DragTransform>(l.Gong);
+			Add<Collider>(l.Gong);
+			l.Gong.transform.localScale = new Vector3(100, 100, 10);
 			Add<FlickerColor>(Visual("Lanterns", ls, 0, 300, -1500)).RandomColors = new[] { Color.red, Color.yellow };
 		}
 	}

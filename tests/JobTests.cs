@@ -248,13 +248,19 @@ public class JobTests : IDisposable
 	}
 
 	[Fact]
-	public void J17_TheMenuFitsTheScreenWidthAndTheBallsLightShaperAndTheMouseEffectAreInPlace()
+	public void J17_TheMenuFitsTheScreenWidthTheBallsLightShaperAndTheMouseEffectAreInPlaceAndTheGongDrags()
 	{
-		NewGame();
+		NewGame("Lotus");
 		Then("wait 5");
 		Assert.Contains("Screen width 1024\nCamera width 1024\nObject width 1\nAspect Ratio 1024 768 1\n", Log);
 		Assert.Contains("Light_1 (UnityEngine.GameObject)\nLight_2 (UnityEngine.GameObject)\n", Log);
 		Assert.Equal("BowlingBall\n  Trail\nLightShaper\nMouseEffect(Clone)\n", Then("show BowlingBall", "show LightShaper", "show MouseEffect(Clone)"));
+		// the gong follows the pointer (screen right is world -x here), takes the hover colour, and loses it when the pointer leaves
+		Material gong = GameObject.Find("Gong").renderer.material;
+		string moved = Then("drag Gong 100 0");
+		Color over = gong.color;
+		Then("click 10 10");
+		Assert.Equal(new object[] { "Gong moved from (0.0, 200.0, -3700.0) to (-615.7, 200.0, -3700.0)\n", Color.blue, Color.white }, new object[] { moved, over, gong.color });
 		Clean();
 	}
 

@@ -451,6 +451,8 @@ namespace UnityEngine
 		internal static string pendingLevel;
 		internal static int pendingFrame;
 		internal static AsyncOperation pendingOperation;
+		static GameObject underMouse;
+		static bool mouseWasDown;
 		static readonly Dictionary<string, Type> types = new Dictionary<string, Type>();
 
 		public static void Reset()
@@ -462,6 +464,7 @@ namespace UnityEngine
 			Time.time = Time.deltaTime = Time.realtimeSinceStartup = 0; Time.timeScale = 1; Time.frameCount = 0;
 			Array.Clear(Input.buttons, 0, 3);
 			Screen.fullScreen = false;
+			underMouse = null; mouseWasDown = false;
 			ErrorCount = 0; Errors.Clear();
 			Application.loadedLevelName = "";
 			Physics.gravity = new Vector3(0, -9.81f, 0);
@@ -483,6 +486,7 @@ namespace UnityEngine
 				if (op != null) op.isDone = true;
 			}
 			foreach (Component c in Live()) if (!c.started) { c.started = true; Call(c, "Start"); }
+			MouseMessages();
 			foreach (Component c in Live()) if (c.started) Call(c, "Update");
 			foreach (Invocation i in invokes.Where(i => i.due <= Time.time).ToList())
 			{
@@ -497,6 +501,30 @@ namespace UnityEngine
 				destroyQueue.Remove(d);
 				DestroyNow(d.Key);
 			}
+		}
+
+		// the nearest enabled collider under the pointer, seen from the main camera as far as its far plane, gets
+		// OnMouseExit / OnMouseEnter when that changes and OnMouseDown when the left button goes down
+		static void MouseMessages()
+		{
+			GameObject over = null;
+			Camera cam = Camera.main;
+			if (cam)
+			{
+				Ray ray = cam.ScreenPointToRay(Input.mousePosition);
+				float nearest = cam.farClipPlane;
+				foreach (Collider c in objects.Where(g => !g.destroyed && g.isActive).SelectMany(g => g.components.OfType<Collider>()).ToList())
+					if (c.Raycast(ray, out RaycastHit hit, nearest)) { nearest = hit.distance; over = c.gameObject; }
+			}
+			if (over != underMouse)
+			{
+				if (underMouse) underMouse.SendMessage("OnMouseExit", SendMessageOptions.DontRequireReceiver);
+				underMouse = over;
+				if (over) over.SendMessage("OnMouseEnter", SendMessageOptions.DontRequireReceiver);
+			}
+			bool down = Input.GetMouseButton(0);
+			if (down && !mouseWasDown && over) over.SendMessage("OnMouseDown", SendMessageOptions.DontRequireReceiver);
+			mouseWasDown = down;
 		}
 
 		// enabled behaviours of active scene objects that have been woken
