@@ -106,7 +106,12 @@ public static class HostCommands
 		if (!Ready()) { Out.Append("no ball ready\n"); return; }
 		LanePhysics.StartRoll();
 		float s = Mathf.Clamp(spin, -0.95f, 0.95f), c = Mathf.Sqrt(1 - s * s);
-		Vector3 a = new Vector3(Screen.width / 2f, Screen.height * 0.1f, 0), d = new Vector3(s, c, 0) * (0.28f / c * Screen.height);
+		Swipe(new Vector3(Screen.width / 2f, Screen.height * 0.1f, 0), new Vector3(s, c, 0) * (0.28f / c * Screen.height));
+	}
+
+	// presses at a, moves the pointer by d over four frames, releases
+	static void Swipe(Vector3 a, Vector3 d)
+	{
 		EngineLoop.SetMousePosition(a);
 		EngineLoop.SetMouseButton(0, true);
 		Frame();
@@ -125,11 +130,7 @@ public static class HostCommands
 		p.z = 0;
 		EngineLoop.SetMousePosition(p);
 		Frame();
-		EngineLoop.SetMouseButton(0, true);
-		Frame();
-		for (int i = 1; i <= 4; i++) { EngineLoop.SetMousePosition(p + new Vector3(dx, dy, 0) * (i / 4f)); Frame(); }
-		EngineLoop.SetMouseButton(0, false);
-		Frame();
+		Swipe(p, new Vector3(dx, dy, 0));
 		Out.Append(g.name).Append(" moved from ").Append(from).Append(" to ").Append(g.transform.position).Append('\n');
 	}
 

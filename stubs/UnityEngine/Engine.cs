@@ -513,7 +513,7 @@ namespace UnityEngine
 			{
 				Ray ray = cam.ScreenPointToRay(Input.mousePosition);
 				float nearest = cam.farClipPlane;
-				foreach (Collider c in objects.Where(g => !g.destroyed && g.isActive).SelectMany(g => g.components.OfType<Collider>()).ToList())
+				foreach (Collider c in objects.Where(g => !g.destroyed && g.isActive).SelectMany(g => g.components.OfType<Collider>()))
 					if (c.Raycast(ray, out RaycastHit hit, nearest)) { nearest = hit.distance; over = c.gameObject; }
 			}
 			if (over != underMouse)
