@@ -148,7 +148,7 @@ public static class HostCommands
 		return null;
 	}
 
-	// send <object> <method> [arg]: the object's name may hold spaces ("Menu System")
+	// send <object> <method> [arg]: the object's name may hold spaces ("Menu System"); an arg "" is the empty string
 	static void Send(string[] w)
 	{
 		for (int n = w.Length - 1; n >= 1; n--)
@@ -160,7 +160,8 @@ public static class HostCommands
 				b && b.methodToInvoke == w[n] && b.scriptWithMethodToInvoke && b.scriptWithMethodToInvoke.gameObject == g);
 			if (button && (!button.collider || !button.gameObject.active)) { Out.Append(button.name).Append(" can't be tapped\n"); return; }
 			if (button) button.ToggleState();
-			if (w.Length > n + 1) g.SendMessage(w[n], string.Join(" ", w.Skip(n + 1)));
+			string arg = string.Join(" ", w.Skip(n + 1));
+			if (w.Length > n + 1) g.SendMessage(w[n], arg == "\"\"" ? "" : arg);
 			else g.SendMessage(w[n]);
 			return;
 		}

@@ -17,7 +17,9 @@ public class RuleMenuTests
 	public void AFifthPickIsRefusedRemovingOneFreesAPlaceAndReadyPacksThePicks()
 	{
 		Menu();
-		for (int i = 1; i <= 5; i++) Run("send Name_Selection" + i + " ShowStats", "send Menu System EnterName P" + i);
+		// a blank name (player 3) is saved as "Player <id>"
+		for (int i = 1; i <= 5; i++) Run("send Name_Selection" + i + " ShowStats", "send Menu System EnterName " + (i == 3 ? "\"\"" : "P" + i));
+		Assert.Equal(new object[] { "P2", "Player 3" }, new[] { Pref("User_2stName"), Pref("User_3stName") });
 		for (int i = 1; i <= 4; i++) Run("send Name_Selection" + i + " SelectForGame");
 		Assert.Equal(new object[] { 1, 2, 3, 4 }, Picks());
 		// the game is full: slot 5 greyed out, and picking it anyway is undone
