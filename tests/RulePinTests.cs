@@ -74,7 +74,7 @@ public class RulePinTests
 	[Fact]
 	public void GoldPinsFollowTheStrikeStreakAndScoreTimesTenFiveAndTheSpinMultiplier()
 	{
-		LevelController lc = Play("Ann");
+		Play("Ann");
 		string total() { WaitReady(); return Text("Score_Panel/GoldPinTotal"); }
 		// frame 1: one gold pin; a strike with moderate spin (x2 meter): 1 x 10 x 2
 		WaitReady();
