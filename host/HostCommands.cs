@@ -128,8 +128,6 @@ public static class HostCommands
 		if (g == null || !Camera.main) { Out.Append("no object ").Append(name).Append('\n'); return; }
 		Vector3 from = g.transform.position, p = Camera.main.WorldToScreenPoint(from);
 		p.z = 0;
-		EngineLoop.SetMousePosition(p);
-		Frame();
 		Swipe(p, new Vector3(dx, dy, 0));
 		Out.Append(g.name).Append(" moved from ").Append(from).Append(" to ").Append(g.transform.position).Append('\n');
 	}
