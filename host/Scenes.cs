@@ -460,8 +460,12 @@ public static class Scenes
 			GameObject portal = Zone("Portal", ls, HeadPinZ - 300);
 			Add<CosmicPortal>(portal).Spark = Load("Prefabs/PortalSpark");
 			Add<ColorUpd>(portal);
-			Add<AlphaFlicker>(Visual("CoreSpark", ls, 0, 50, HeadPinZ - 100));
-			Make<GravitySwitch>("GravitySwitch").PinSetup = pc;
+			GameObject spark = Visual("CoreSpark", ls, 0, 50, HeadPinZ - 100);
+			Add<AlphaFlicker>(spark);
+			spark.active = false;	// GravitySwitch turns it on
+			GravitySwitch gravity = Make<GravitySwitch>("GravitySwitch");
+			gravity.PinSetup = pc;
+			gravity.CoreSpark = spark;
 		}
 		else
 		{

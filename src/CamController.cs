@@ -61,7 +61,7 @@ public class CamController : MonoBehaviour
 			StopAllCams();
 			GameObject gameObject = Positions[index].gameObject;
 			CamPathPosition camPathPosition = gameObject.GetComponent("CamPathPosition") as CamPathPosition;
-			if (num == -1)
+			if (num == -1 && (bool)camPathPosition)
 			{
 				num = camPathPosition.Time;
 			}

@@ -95,6 +95,8 @@ public class CosmicLevel : MonoBehaviour {
 	
 	public virtual void AlienReady() {
 		AlienReadyToGo = true;
+		CancelInvoke("MoveAlien");
+		iTween.Stop(Alien);
 		Alien.transform.localPosition = new Vector3(300, -500, -2500);
 		Invoke("MoveAlien", UnityEngine.Random.Range(2, 60));	
 	}

@@ -3,7 +3,8 @@ using UnityEngine;
 public class GravitySwitch : MonoBehaviour {
 	
 	LevelController LevelControl;
-	GameObject CoreSpark = null;
+	// the scene sets it: the spark starts inactive, and a lookup by name finds only active objects
+	public GameObject CoreSpark = null;
 	
 	public PinController PinSetup;
 	
@@ -29,7 +30,8 @@ public class GravitySwitch : MonoBehaviour {
 		transform.parent = LevelControl.transform;
 		
 		// turn the core spark on
-		CoreSpark = GameObject.Find("CoreSpark");
+		if(!CoreSpark)
+			CoreSpark = GameObject.Find("CoreSpark");
 		CoreSpark.active = true;
 	}
 	

@@ -84,7 +84,7 @@ public class PinController : MonoBehaviour
 	      else if("up".Equals(PinState[2]) && "up".Equals(PinState[6]) && "up".Equals(PinState[9]) && PinsUp == 3)
 	         xSplitName = "Christmas Tree";
 	      else if("up".Equals(PinState[3]) && "up".Equals(PinState[6]) && "up".Equals(PinState[9]) && PinsUp == 3)
-	         xSplitName = "Split";
+	         xSplitName = "4-7-10 Split";
 	      else if("up".Equals(PinState[2]) && "up".Equals(PinState[5]) && "up".Equals(PinState[6]) && PinsUp == 3)
 	         xSplitName = "Split";
 	      //Split 2-4-10
@@ -547,6 +547,8 @@ public class PinController : MonoBehaviour
 					PinState[xCounter] = "down";
 				}
 			}
+			else
+				PinsUp --;
 		}
 		PinsUp -= numDown; 
 		return numDown;

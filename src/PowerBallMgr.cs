@@ -248,7 +248,7 @@ public class PowerBallMgr : MonoBehaviour {
 			string pow = PlayerPrefs.GetString("CurrentPowerUp");
 			if (Player.BowlingBall.GetComponent(pow)) {
 				Destroy(Player.BowlingBall.GetComponent(pow));
-				PlayerPrefs.GetString("");
+				PlayerPrefs.SetString("CurrentPowerUp", string.Empty);
 			}					
 			
 			PanelIn = true;			

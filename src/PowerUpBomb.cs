@@ -103,7 +103,7 @@ public class PowerUpBomb : MonoBehaviour {
 			Destroy(Particle1);
 		}
 		if (Particle2) {
-			Particle1.particleEmitter.enabled = false;
+			Particle2.particleEmitter.enabled = false;
 			Particle2.SetActiveRecursively(false);
 			Destroy(Particle2);
 		}

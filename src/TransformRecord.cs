@@ -103,7 +103,7 @@ public class TransformRecord : MonoBehaviour
 			return;
 		}
 
-		if (ReplayIndex >= Positions.Count)
+		if (ReplayIndex > GetCurrentRecordingPosition())
 		{
 			//Check if we're looping replay
 			if (LoopReplay)

@@ -37,7 +37,7 @@ public class TriggerState : MonoBehaviour
             return;
         }
 
-        if (name == soundName)
+        if ((name == soundName) && (sounds.Length > 0))
         {
             int _randomClip = Random.Range(0, sounds.Length);
             audio.clip = sounds[_randomClip];
@@ -52,7 +52,7 @@ public class TriggerState : MonoBehaviour
             return;
         }
 
-        if (name == soundName)
+        if ((name == soundName) || (soundName == string.Empty))
         {
             if ((name == soundName) || (soundName == string.Empty))
             {

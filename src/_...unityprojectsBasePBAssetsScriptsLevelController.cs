@@ -1242,13 +1242,14 @@ public class LevelController : MonoBehaviour
 			Message("One");
 		else if (LastPinKnockdownCount >= 6)
 			Message("Most");
-		else if (LastPinKnockdownCount > 1 && LastPinKnockdownCount < 5)
+		else if (LastPinKnockdownCount > 1 && LastPinKnockdownCount < 6)
 			Message("Few");
 
 		PlayerBall.BroadcastMessage("TurnOffParticles", SendMessageOptions.DontRequireReceiver);
 
 		ScoreSpinGP("FrameOver");
 		UpdateDisplayCard();
+		int ID = PlayerData[CurrentPlayer].ID; // the bowler, whose replay setting counts after the switch
 		if (PlayerData[CurrentPlayer].IncFrame()) {
 			SwitchPlayer();	
 		}
@@ -1269,7 +1270,7 @@ public class LevelController : MonoBehaviour
 		setState("Replay");
 		Time.timeScale = 1;
 		
-		if (PlayerPrefs.GetInt("REPLAY_" + PlayerData[CurrentPlayer].ID) != 0) {
+		if (PlayerPrefs.GetInt("REPLAY_" + ID) != 0) {
 			Replay1();
 			Invoke("ScoreCardTransition", ReplayFrames * 0.25f); // end of first replay
 			yield return new WaitForSeconds(1);
@@ -1278,7 +1279,7 @@ public class LevelController : MonoBehaviour
 		}
 	}
 
-	public virtual IEnumerator StrikeReplay() {
+	public virtual IEnumerator StrikeReplay(int ID) {
 		yield return new WaitForSeconds(1);
 		
 		// Set Ball not interact for replay
@@ -1297,7 +1298,7 @@ public class LevelController : MonoBehaviour
 		Message("ResetCameraSettings");
 		setState("Replay");
 		
-		if (PlayerPrefs.GetInt("REPLAY_" + PlayerData[CurrentPlayer].ID) != 0) {
+		if (PlayerPrefs.GetInt("REPLAY_" + ID) != 0) {
 			Time.timeScale = 1;
 			Replay1();
 			Invoke("Replay2", ReplayFrames * 0.25f); // halfway point
@@ -1312,7 +1313,7 @@ public class LevelController : MonoBehaviour
 		if (tr)
 			StartReplayFrame = tr.GetCurrentRecordingPosition();
 	}
-	public virtual IEnumerator SpareReplay() {
+	public virtual IEnumerator SpareReplay(int ID) {
 		yield return new WaitForSeconds(1);
 		
 		// Set Ball not interact for replay
@@ -1330,7 +1331,7 @@ public class LevelController : MonoBehaviour
 		Message("ResetCameraSettings");
 		setState("Replay");
 		
-		if (PlayerPrefs.GetInt("REPLAY_" + PlayerData[CurrentPlayer].ID) != 0) {
+		if (PlayerPrefs.GetInt("REPLAY_" + ID) != 0) {
 			Time.timeScale = 1;
 			Replay1();
 			Invoke("ScoreCardTransition", ReplayFrames * 0.25f); // end of first replay
@@ -1381,7 +1382,7 @@ public class LevelController : MonoBehaviour
 			SwitchPlayer();
 		}
 		
-		StartCoroutine(StrikeReplay());
+		StartCoroutine(StrikeReplay(ID));
 		yield return new WaitForSeconds(3);
 	}
 	
@@ -1441,7 +1442,7 @@ public class LevelController : MonoBehaviour
 			SwitchPlayer();
 		}
 		
-		StartCoroutine(SpareReplay());
+		StartCoroutine(SpareReplay(ID));
 		yield return new WaitForSeconds(3);
 	}
 	
@@ -1484,7 +1485,7 @@ public class LevelController : MonoBehaviour
 				Message("One");
 			else if (LastPinKnockdownCount >= 6)
 				Message("Most");
-			else if (LastPinKnockdownCount > 1 && LastPinKnockdownCount < 5)
+			else if (LastPinKnockdownCount > 1 && LastPinKnockdownCount < 6)
 				Message("Few");
 		}
 
@@ -1936,7 +1937,7 @@ public class LevelController : MonoBehaviour
 
 		float spinxxx = (GPSpinTotal / 1500) + 1;
 		int spinintxxx =  PlayerPrefs.GetInt("CurrentPlayer");
-		int preSpinyyy =  (int)PlayerPrefs.GetFloat("User_" + spinintxxx + "stSpinTotal");
+		float preSpinyyy =  PlayerPrefs.GetFloat("User_" + spinintxxx + "stSpinTotal");
 		PlayerPrefs.SetFloat("User_" + spinintxxx + "stSpinTotal", preSpinyyy+spinxxx);
 		
 		CloseMeter();

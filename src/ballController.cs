@@ -204,7 +204,7 @@ public void fireBall (float mag, Vector3 A)
 		
 		CalcSpin = true;
 		DoAllSpin = true;
-		HorDistance = transform.position.x;
+		HorDistance = transform.position.z;
 		
 		Fired = true;
 		transform.parent = LevelControl.transform;
@@ -293,6 +293,7 @@ public void ResetPlayer()
 		if ( rigidbody.velocity.y == 0 )
 		if ( rigidbody.velocity.z == 0 )
 		{
+			Fired = false; // the ball is at rest: end it once
 			if ( Player )
 			{
 				Player.InPlayBalls--;
@@ -539,6 +540,7 @@ public IEnumerator OnTriggerEnter( Collider other)
 		{
 			CalcSpin = false;
 			Fired = false; // Prevents Craziness of hitting pins again
+			IgnoreCollider = true; // before the wait below, so the plane ends the ball once
 			LevelControl.DoFastScoreGP();
 			
 			if ( Player )
@@ -556,7 +558,6 @@ public IEnumerator OnTriggerEnter( Collider other)
 					LevelControl.Message("StopRecording");
 				}
 			}
-			IgnoreCollider = true;
 		}
 	}
 }

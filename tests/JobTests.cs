@@ -242,6 +242,7 @@ public class JobTests : IDisposable
 		NewGame("Barnyard");
 		Assert.Equal("WaterSurface_SplashUP(Clone)\n", Then("pins x", "throw", "wait 5", "show WaterSurface_SplashUP(Clone)"));
 		NewGame("Cosmic");
+		Assert.Equal("CoreSpark\n", Then("show CoreSpark"));
 		Assert.Equal("PortalSpark(Clone)\n", Then("pins x", "throw", "wait 5", "show PortalSpark(Clone)"));
 		Assert.Contains("Turn off physics", Log);
 		Clean();

@@ -32,6 +32,8 @@ public class RulePinTests
 		Pin(9).transform.rotation = Quaternion.Euler(20, 0, 0);   // wobbling: x 0.17, still up
 		Place(10, 94, -99);                                       // inside the box's corner
 		Assert.Equal(5, Pins.pinsKnockedDown());
+		// standing: 9 and 10 (the off pins count as down too)
+		Assert.Equal(2, Pins.PinsUpCount());
 		NoErrors();
 	}
 
