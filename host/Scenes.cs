@@ -1,7 +1,6 @@
 // The scenes and prefabs, built in code: the objects each script of src/ looks up, the fields it reads, placed
 // where its messages reach. The lane runs down -z: the ball waits at z 0, the head pin stands at z -3200.
 using System;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 
@@ -138,8 +137,7 @@ public static class Scenes
 		Intro intro = Add<Intro>(g);
 		intro.ScaleObject = scale;
 		intro.SplashObject = Visual("Splash", scale);
-		string splash = Application.dataPath + "/../branding/splash1";
-		intro.LoadSplashTextures = File.Exists(splash + ".png") || File.Exists(splash + ".jpg");
+		intro.LoadSplashTextures = true;
 		Add<GutterballDataLoader>(g).DataLocation = Application.dataPath + "/Resources/GutterballData.txt";
 	}
 

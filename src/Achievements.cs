@@ -241,8 +241,6 @@ public void DisplayAchievement(string achievementid, float percentdone) {
 public void SlideBadgeOut() {
 	
 	iTween.MoveTo(Badge, iTween.Hash("y",150,"time",1,"easetype","linear","ignoretimescale", true, "oncomplete", "BadgeReadyToMove", "oncompletetarget",gameObject));
-	
-	Invoke("BadgeReadyToMove",2);
 }
 
 public void BadgeReadyToMove() {
@@ -381,6 +379,10 @@ public void ParseAchievementNames() {
 			}
 		}
 	}
+	
+	//the last page may be part full
+	if (count > 0)
+		PageCount++;
 	
 	UpdateSelectedPage();
 	

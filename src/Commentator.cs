@@ -137,7 +137,7 @@ public class Commentator : MonoBehaviour {
 		List<AudioClip> arr;
 		arr = GetArray(s);
 		
-		int rndCnt = UnityEngine.Random.Range(0, arr.Count-1);
+		int rndCnt = UnityEngine.Random.Range(0, arr.Count);
 		
 		if(rndCnt < arr.Count && arr.Count > 0) {
 			AudioClip prob = (AudioClip)arr[rndCnt];
@@ -147,7 +147,7 @@ public class Commentator : MonoBehaviour {
 				Debug.Log("PlayAudio "+s);
 				audio.PlayOneShot(prob);
 				arr.RemoveAt(rndCnt);
-				if(arr.Count == 0) LoadAudioClips(s);
+				if(arr.Count == 0) LoadAudioClips(s.ToUpper());
 			
 				return(prob.length);
 			}

@@ -128,6 +128,7 @@ public class CommentatorMgr : MonoBehaviour {
 	}
 
 	public virtual void StartPlaying() {
+		CancelInvoke("StartPlaying"); // a new event ends the chain of the last one
 		if(Commentators == null) return;
 		if(PlayerPrefs.GetInt("COMM") == 0) return;
 		if(CurComm < Commentators.Length) {

@@ -21,6 +21,7 @@ public class Etcetera : MonoBehaviour {
 	public virtual void TellAFriendScreenshot() {
 		
 		string tTag = PlayerPrefs.GetString("gameTag");
+		currLanguage = EtceteraBinding.getCurrentLanguage();
 		
 		string emailSubject = EtceteraBinding.getLocalizedString("SUBJECT", currLanguage);
 		string emailBody = EtceteraBinding.getLocalizedString("BODY", currLanguage);

@@ -41,7 +41,7 @@ public class GutterballDataLoader : MonoBehaviour {
 	
 	public virtual void ParseData (string data) {
 		//cut our string into pieces, each piece is seperated by a new line
-		string[] tmpData = data.Split(("\n")[0]);
+		string[] tmpData = data.Split(new char[] {'\n'}, System.StringSplitOptions.RemoveEmptyEntries);
 		int i=0;
 				
 		Keys = new string[tmpData.Length];

@@ -18,6 +18,11 @@ public class IndSelectPage : MonoBehaviour {
 		PageInd.Add(BtnRef);
 	}
 	
+	public virtual void OnDestroy() {
+		//clear out our list
+		PageInd.Clear();
+	}
+	
 	public virtual void Start() {
 		//set our selected states
 		//if their is a selected page, load this with that page

@@ -144,14 +144,13 @@ public class Intro : MonoBehaviour {
 		WWW www= new WWW(file);
 		WWWImageLoaders[index] = www;
 		Textures[index] = new Texture2D(www.texture.width, www.texture.height, www.texture.format, false);
-		WWWImageLoaders[index].LoadImageIntoTexture(Textures[index]);
 	}
 	
 	//return to the main menu if the user clicks any buttons,
 	//either mouse or keyboard
 	public virtual void Update() {
 		
-		if(CheckForMouse) {
+		if(CheckForMouse && AllowSkips) {
 			if(Input.GetMouseButton(0) || Input.GetMouseButton(1)) {
 				StartCoroutine(LoadMenu());
 				return;
@@ -170,9 +169,12 @@ public class Intro : MonoBehaviour {
 			
 			if(done) {
 				LoadersFinished = true;
+				//now the images are loaded, copy them into their textures
+				for(int i=0;i<WWWImageLoaders.Length;i++)
+					WWWImageLoaders[i].LoadImageIntoTexture(Textures[i]);
 				DoSplash();
 			}
-		} else if((!LoadSplashTextures) && (!LoadersFinished)) {
+		} else if((!LoadSplashTextures || !CheckLoaders) && (!LoadersFinished)) {
 			LoadersFinished = true;
 			DoSplash();
 		}

@@ -44,7 +44,7 @@ public class Loader : MonoBehaviour
 
 	public virtual void Update()
 	{
-		if (LoadedAssetBundle == null)
+		if (LoadedAssetBundle == null && download == null)
 		{
 			StartCoroutine(InitLoad());
 		}

@@ -211,7 +211,7 @@ public class ToggleSettings : MonoBehaviour
         List1 = GameObject.FindGameObjectsWithTag("Commentators");
         foreach (GameObject Item in List1)
         {
-            Item.audio.volume = 1;
+            Item.audio.volume = PlayerPrefs.GetInt("COMM");
         }
     }
 

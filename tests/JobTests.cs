@@ -67,8 +67,11 @@ public class JobTests : IDisposable
 	[Fact]
 	public void J2_TheDataFileIsReadIntoPrefs()
 	{
-		Run("wait 1");
+		Assert.Contains("scene Main_Menu", Run("wait 1"));	// splash loading is on, with no splash files
 		Assert.Equal("gameTag = \"_Free\"\n", Then("prefs gameTag"));
+		// blank lines and a closing newline are skipped
+		new GameObject("Data").AddComponent<GutterballDataLoader>().ParseData("game:Tag,_Free\n\nboard:Tag,_Lotus\n");
+		Assert.Equal("boardTag = \"_Lotus\"\n", Then("prefs boardTag"));
 		Clean();
 	}
 
@@ -106,6 +109,9 @@ public class JobTests : IDisposable
 		Assert.Equal("Left_Panel\n  PinIndicatorName \"Alice\"\n  PlayerFrameText \"\"\n  ScoreCardGPText\n  PowerUp_Btn\n", Then("show Left_Panel"));
 		Assert.Equal("BallSelect_Panel\n  BallName \"BowlingBall_19\"\n  Page_0 [state 0]\n  Page_1 [state 0]\n  Page_2 [state 1]\n  Page_3 [state 0]\n",
 			Then("send LevelController PauseGame", "show BallSelect_Panel"));
+		// a second game: the page buttons of the first are gone from the list
+		Assert.EndsWith("scene Player\nscene Barnyard\n", Then("load CleanUp", "wait 2", "send Name_Selection1 SelectForGame", "send Menu System Ready", "wait 1"));
+		Assert.All(IndSelectPage.PageInd, b => Assert.True(b));
 		Clean();
 	}
 
@@ -185,6 +191,9 @@ public class JobTests : IDisposable
 		Assert.Contains("    gb_strike_1\n      Title \"First Strike\"\n      Desc \"You bowled your first strike.\"", pages);
 		Assert.Contains("    gb_10_strikes\n      Title \"Ten Strikes\"\n      Desc \"Bowl 10 strikes in all.\"", pages);
 		Assert.EndsWith("  PrevPage\n  NextPage\n", pages);
+		// 41 achievements, five a page: the ninth page holds the last one
+		Assert.EndsWith("  PrevPage\n  NextPage\n", Then(Enumerable.Repeat("send Achievements NextPage", 6).Append("show Achievements_Panel").ToArray()));
+		Assert.EndsWith("  PrevPage\n", Then("send Achievements NextPage", "show Achievements_Panel"));
 		Clean();
 	}
 
@@ -253,7 +262,7 @@ public class JobTests : IDisposable
 	{
 		NewGame("Lotus");
 		Then("wait 5");
-		Assert.Contains("Screen width 1024\nCamera width 1024\nObject width 1\nAspect Ratio 1024 768 1\n", Log);
+		Assert.Contains("Screen width 1024\nCamera width 1024\nObject width 1\nAspect Ratio 1024 768 1.3333334\n", Log);
 		Assert.Contains("Light_1 (UnityEngine.GameObject)\nLight_2 (UnityEngine.GameObject)\n", Log);
 		Assert.Equal("BowlingBall\n  Trail\nLightShaper\nMouseEffect(Clone)\n", Then("show BowlingBall", "show LightShaper", "show MouseEffect(Clone)"));
 		// the gong follows the pointer (screen right is world -x here), takes the hover colour, and loses it when the pointer leaves
@@ -271,6 +280,7 @@ public class JobTests : IDisposable
 		Run("wait 1", "load CleanUp", "wait 2");
 		Assert.Contains("Barnyard:Name=Barnyard\nCosmic:Name=Cosmic\nLotus:Name=Lotus\n", Log);
 		Assert.Contains("Couldn't open file " + Application.dataPath + "/AssetBundles/Logo_Ball.png", Log);
+		Assert.Single(Regex.Matches(Log, "Downloading bundle"));
 		Clean();
 	}
 }
