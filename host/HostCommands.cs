@@ -46,11 +46,13 @@ public static class HostCommands
 		});
 	}
 
+	// a command whose numbers are missing or not numeric is reported, and the player goes on
 	static string Do(Action a)
 	{
 		Out.Clear();
 		int errors = EngineLoop.Errors.Count;
-		a();
+		try { a(); }
+		catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException) { Out.Append("bad command: a number is missing or not numeric\n"); }
 		foreach (string e in EngineLoop.Errors.Skip(errors)) Out.Append("error: ").Append(e).Append('\n');
 		return Out.ToString();
 	}

@@ -36,7 +36,7 @@ public class JobTests : IDisposable
 	void Clean()
 	{
 		Assert.True(EngineLoop.ErrorCount == 0, string.Join("\n", EngineLoop.Errors));
-		foreach (string bad in new[] { "error:", "no object", "no ball ready", "unknown command" })
+		foreach (string bad in new[] { "error:", "no object", "no ball ready", "unknown command", "bad command" })
 			Assert.DoesNotContain(bad, printed);
 	}
 
