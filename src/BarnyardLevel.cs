@@ -1,7 +1,5 @@
 using System;
-using Boo.Lang;
 using UnityEngine;
-using UnityScript.Lang;
 
 [Serializable]
 public class BarnyardLevel : MonoBehaviour
@@ -140,7 +138,7 @@ public class BarnyardLevel : MonoBehaviour
 
 	public virtual void KeepJumping()
 	{
-		for (int i = 0; i < Extensions.get_length(Sheeps); i++)
+		for (int i = 0; i < Sheeps.Length; i++)
 		{
 			Sheeps[i].KeepJumping = true;
 		}
@@ -148,7 +146,7 @@ public class BarnyardLevel : MonoBehaviour
 
 	public virtual void StopJumping()
 	{
-		for (int i = 0; i < Extensions.get_length(Sheeps); i++)
+		for (int i = 0; i < Sheeps.Length; i++)
 		{
 			Sheeps[i].KeepJumping = false;
 		}
@@ -156,7 +154,7 @@ public class BarnyardLevel : MonoBehaviour
 
 	public virtual void ResetSheep()
 	{
-		for (int i = 0; i < Extensions.get_length(Sheeps); i++)
+		for (int i = 0; i < Sheeps.Length; i++)
 		{
 			Sheeps[i].Reset();
 		}

@@ -1,6 +1,4 @@
 using System;
-using Boo.Lang;
-using Boo.Lang.Runtime;
 using UnityEngine;
 
 [Serializable]
@@ -11,7 +9,7 @@ public class BarnyardWater : MonoBehaviour
 		Vector3 position = other.gameObject.transform.position;
 		if ((bool)other.gameObject.rigidbody)
 		{
-			UnityEngine.MonoBehaviour.print(RuntimeServices.op_Addition("collide ", other.gameObject.rigidbody.velocity.magnitude));
+			print("collide " + other.gameObject.rigidbody.velocity.magnitude);
 			if (other.gameObject.rigidbody.velocity.magnitude > 500)
 			{
 				position.y -= 25;

@@ -1,9 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Boo.Lang;
 using UnityEngine;
-using UnityScript.Lang;
 
 [Serializable]
 public class CamController : MonoBehaviour
@@ -31,13 +29,9 @@ public class CamController : MonoBehaviour
 	public virtual void Init()
 	{
 		Positions = new List<Transform>();
-		IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(transform);
-		while (enumerator.MoveNext())
+		foreach (Transform child in transform)
 		{
-			object current = enumerator.Current;
-			Transform child;
-			Positions.Add((child = current as Transform));
-			UnityRuntimeServices.Update(enumerator, current);
+			Positions.Add(child);
 		}
 		Mgrs.Add(GetComponent("CamController") as CamController);
 	}
@@ -92,7 +86,7 @@ public class CamController : MonoBehaviour
 				if (camPathPosition.MatchFinalRotation)
 				{
 					GameObject gameObject2 = UnityEngine.Camera.main.gameObject;
-					Hash hash = new Hash();
+					Hashtable hash = new Hashtable();
 					hash.Add("rotation", camPathPosition.GetLastPoint());
 					hash.Add("time", num - 0.1f);
 					hash.Add("delay", camPathPosition.Delay + 0.1f);
@@ -107,7 +101,7 @@ public class CamController : MonoBehaviour
 				if ((bool)callbacktarget && !string.IsNullOrEmpty(callback))
 				{
 					GameObject gameObject3 = UnityEngine.Camera.main.gameObject;
-					Hash hash2 = new Hash();
+					Hashtable hash2 = new Hashtable();
 					hash2.Add("path", path);
 					hash2.Add("oncompletetarget", callbacktarget);
 					hash2.Add("oncomplete", callback);
@@ -121,7 +115,7 @@ public class CamController : MonoBehaviour
 				else
 				{
 					GameObject gameObject4 = UnityEngine.Camera.main.gameObject;
-					Hash hash3 = new Hash();
+					Hashtable hash3 = new Hashtable();
 					hash3.Add("path", path);
 					hash3.Add("orienttopath", camPathPosition.OrientToPath);
 					hash3.Add("time", num);

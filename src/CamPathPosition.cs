@@ -1,7 +1,5 @@
 using System;
-using Boo.Lang;
 using UnityEngine;
-using UnityScript.Lang;
 
 [Serializable]
 public class CamPathPosition : MonoBehaviour
@@ -38,13 +36,13 @@ public class CamPathPosition : MonoBehaviour
 
 	public virtual void OnDrawGizmos()
 	{
-		if (Extensions.get_length(Positions) != 0)
+		if (Positions.Length != 0)
 		{
 			Gizmos.color = GizmoColor;
 			Transform[] path = GetPath();
-			if (Extensions.get_length(path) != 0)
+			if (path.Length != 0)
 			{
-				for (int i = 0; i < Extensions.get_length(Positions); i++)
+				for (int i = 0; i < Positions.Length; i++)
 				{
 					Gizmos.DrawSphere(path[i].position, GizmoScale);
 				}
@@ -60,6 +58,6 @@ public class CamPathPosition : MonoBehaviour
 
 	public virtual Transform GetLastPoint()
 	{
-		return Positions[Extensions.get_length(Positions) - 1];
+		return Positions[Positions.Length - 1];
 	}
 }

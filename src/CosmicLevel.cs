@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using Boo.Lang;
 
 [Serializable]
 public class CosmicLevel : MonoBehaviour {

@@ -1,8 +1,6 @@
 using System;
 using System.Collections;
-using Boo.Lang;
 using UnityEngine;
-using UnityScript.Lang;
 
 [Serializable]
 public class FlickerColor : MonoBehaviour
@@ -52,9 +50,9 @@ public class FlickerColor : MonoBehaviour
 
 	public virtual void ColorFlicker()
 	{
-		Color color = RandomColors[UnityEngine.Random.Range(0, Extensions.get_length(RandomColors))];
+		Color color = RandomColors[UnityEngine.Random.Range(0, RandomColors.Length)];
 		GameObject gameObject = this.gameObject;
-		Hash hash = new Hash();
+		Hashtable hash = new Hashtable();
 		hash.Add("color", color);
 		hash.Add("includechildren", false);
 		hash.Add("namedcolorvalue", MaterialColor);

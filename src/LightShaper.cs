@@ -1,11 +1,5 @@
-#pragma warning disable 168
-#pragma warning disable 219
 using System;
-using Boo.Lang;
-using Boo.Lang.Runtime;
 using UnityEngine;
-using UnityScript.Lang;
-using UnityBuiltins = UnityScript.Lang.UnityBuiltins;
 
 
 [Serializable]

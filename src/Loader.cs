@@ -1,12 +1,6 @@
-#pragma warning disable 168
-#pragma warning disable 219
 using System;
-using Boo.Lang;
-using Boo.Lang.Runtime;
 using System.Collections;
 using UnityEngine;
-using UnityScript.Lang;
-using UnityBuiltins = UnityScript.Lang.UnityBuiltins;
 
 
 [Serializable]

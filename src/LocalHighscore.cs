@@ -1,12 +1,5 @@
-#pragma warning disable 168
-#pragma warning disable 219
 using System;
-using Boo.Lang;
-using Boo.Lang.Runtime;
-using System.Runtime.InteropServices;
 using UnityEngine;
-using UnityScript.Lang;
-using UnityBuiltins = UnityScript.Lang.UnityBuiltins;
 
 
 [Serializable]
@@ -187,7 +180,7 @@ public class LocalHighscore : MonoBehaviour
 			{
 				if (!string.IsNullOrEmpty(split[i]))
 				{
-					int temp = UnityBuiltins.parseInt(split[i]);
+					int temp = int.Parse(split[i]);
 					print(highlights + " " + temp);
 					if (temp >= 0 && temp < HighScoreCount)
 					{

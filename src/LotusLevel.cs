@@ -1,12 +1,6 @@
-#pragma warning disable 168
-#pragma warning disable 219
 using System;
-using Boo.Lang;
-using Boo.Lang.Runtime;
 using System.Collections;
 using UnityEngine;
-using UnityScript.Lang;
-using UnityBuiltins = UnityScript.Lang.UnityBuiltins;
 
 
 [Serializable]
@@ -50,13 +44,13 @@ public class LotusLevel : MonoBehaviour
 	public virtual void OpenDoors()
 	{
 		GameObject gameObject = LeftDoor;
-		System.Collections.Hashtable hashtable = new Hash();
+		Hashtable hashtable = new Hashtable();
 		hashtable.Add("x", 150);
 		hashtable.Add("easetype", "easeOutSine");
 		hashtable.Add("time", 4);
 		iTween.MoveTo(gameObject, hashtable);
 		GameObject gameObject2 = RightDoor;
-		System.Collections.Hashtable hashtable2 = new Hash();
+		Hashtable hashtable2 = new Hashtable();
 		hashtable2.Add("x", -150);
 		hashtable2.Add("easetype", "easeOutSine");
 		hashtable2.Add("time", 4);
@@ -66,13 +60,13 @@ public class LotusLevel : MonoBehaviour
 	public virtual void CloseDoors()
 	{
 		GameObject gameObject = LeftDoor;
-		System.Collections.Hashtable hashtable = new Hash();
+		Hashtable hashtable = new Hashtable();
 		hashtable.Add("x", 0);
 		hashtable.Add("easetype", "easeOutBounce");
 		hashtable.Add("time", 5);
 		iTween.MoveTo(gameObject, hashtable);
 		GameObject gameObject2 = RightDoor;
-		System.Collections.Hashtable hashtable2 = new Hash();
+		Hashtable hashtable2 = new Hashtable();
 		hashtable2.Add("x", 0);
 		hashtable2.Add("easetype", "easeOutBounce");
 		hashtable2.Add("time", 5);

@@ -1,4 +1,4 @@
-// Stands in for UnityScript.Lang.dll (UnityScript's runtime): Array, Extensions, UnityRuntimeServices, UnityBuiltins.
+// Stands in for UnityScript.Lang.dll (UnityScript's runtime): its dynamic Array.
 using System.Collections;
 
 namespace UnityScript.Lang
@@ -18,23 +18,5 @@ namespace UnityScript.Lang
 			items.RemoveAt(items.Count - 1);
 			return last;
 		}
-	}
-
-	public static class Extensions
-	{
-		public static int get_length(System.Array a) { return a.Length; }
-	}
-
-	public static class UnityBuiltins
-	{
-		public static int parseInt(string value) { return int.Parse(value); }
-	}
-
-	// UnityScript's compiled for-in loops: GetEnumerator walks any enumerable (a Transform gives its children);
-	// Update writes a loop variable back into the collection, which only value-type lists need: nothing to do for these.
-	public static class UnityRuntimeServices
-	{
-		public static IEnumerator GetEnumerator(object obj) { return ((IEnumerable)obj).GetEnumerator(); }
-		public static void Update(IEnumerator e, object newValue) { }
 	}
 }
