@@ -74,7 +74,7 @@ public class BarnyardLevel : MonoBehaviour
 			position.z = 3000;
 			BallDust.gameObject.transform.position = position;
 		}
-		if ((bool)BallDust.Parent && BallDust.Parent.transform.position.y > 20)
+		if (BallDust.Parent && BallDust.Parent.transform.position.y > 20)
 		{
 			BallDustEmit.emit = false;
 		}

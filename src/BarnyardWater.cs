@@ -7,7 +7,7 @@ public class BarnyardWater : MonoBehaviour
 	public virtual void OnTriggerEnter(Collider other)
 	{
 		Vector3 position = other.gameObject.transform.position;
-		if ((bool)other.gameObject.rigidbody)
+		if (other.gameObject.rigidbody)
 		{
 			print("collide " + other.gameObject.rigidbody.velocity.magnitude);
 			if (other.gameObject.rigidbody.velocity.magnitude > 500)
@@ -23,7 +23,7 @@ public class BarnyardWater : MonoBehaviour
 		{
 			position.y -= 70;
 		}
-		UnityEngine.Object.Instantiate((GameObject)(object)UnityEngine.Resources.Load("Prefabs/WaterSurface_SplashUP", typeof(GameObject)), position, Quaternion.identity);
-		UnityEngine.Object.Instantiate((GameObject)(object)UnityEngine.Resources.Load("Prefabs/WaterSurface_SplashRing", typeof(GameObject)), position, Quaternion.identity);
+		Instantiate(Resources.Load("Prefabs/WaterSurface_SplashUP", typeof(GameObject)), position, Quaternion.identity);
+		Instantiate(Resources.Load("Prefabs/WaterSurface_SplashRing", typeof(GameObject)), position, Quaternion.identity);
 	}
 }

@@ -55,15 +55,15 @@ public class CamController : MonoBehaviour
 			StopAllCams();
 			GameObject gameObject = Positions[index].gameObject;
 			CamPathPosition camPathPosition = gameObject.GetComponent("CamPathPosition") as CamPathPosition;
-			if (num == -1 && (bool)camPathPosition)
+			if (num == -1 && camPathPosition)
 			{
 				num = camPathPosition.Time;
 			}
-			if ((bool)gameObject.transform.Find("LookAt"))
+			if (gameObject.transform.Find("LookAt"))
 			{
 				LockTarget = gameObject.transform.Find("LookAt").gameObject;
 			}
-			else if ((bool)gameObject.transform.Find("InitLookAt"))
+			else if (gameObject.transform.Find("InitLookAt"))
 			{
 				InitLockTarget = gameObject.transform.Find("InitLookAt").gameObject;
 				UnityEngine.Camera.main.transform.LookAt(InitLockTarget.transform.position);
@@ -72,13 +72,13 @@ public class CamController : MonoBehaviour
 			{
 				LockTarget = GameObject.Find(DefaultLockObject);
 			}
-			if ((bool)camPathPosition)
+			if (camPathPosition)
 			{
 				path = camPathPosition.GetPath();
 				if (camPathPosition.SnapCamera)
 				{
 					UnityEngine.Camera.main.transform.position = path[0].position;
-					if ((bool)LockTarget)
+					if (LockTarget)
 					{
 						UnityEngine.Camera.main.transform.LookAt(LockTarget.transform.position);
 					}
@@ -98,7 +98,7 @@ public class CamController : MonoBehaviour
 				{
 					num = camPathPosition.Time;
 				}
-				if ((bool)callbacktarget && !string.IsNullOrEmpty(callback))
+				if (callbacktarget && !string.IsNullOrEmpty(callback))
 				{
 					GameObject gameObject3 = UnityEngine.Camera.main.gameObject;
 					Hashtable hash2 = new Hashtable();
@@ -161,12 +161,12 @@ public class CamController : MonoBehaviour
 
 	public virtual void LateUpdate()
 	{
-		if ((bool)InitLockTarget)
+		if (InitLockTarget)
 		{
 			UnityEngine.Camera.main.transform.LookAt(InitLockTarget.transform.position);
 			InitLockTarget = null;
 		}
-		if ((bool)LockTarget)
+		if (LockTarget)
 		{
 			UnityEngine.Camera.main.transform.LookAt(LockTarget.transform.position);
 		}

@@ -19,7 +19,7 @@ public class CamLookPosition : MonoBehaviour
 		Gizmos.color = GizmoColor;
 		Gizmos.DrawSphere(transform.position, GizmoScale);
 		Transform lookAt = this.transform.Find("LookAt");
-		if ((bool)lookAt)
+		if (lookAt)
 		{
 			Gizmos.DrawSphere(lookAt.position, GizmoScale);
 			Gizmos.DrawLine(this.transform.position, lookAt.position);

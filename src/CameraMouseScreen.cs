@@ -36,22 +36,22 @@ public class CameraMouseScreen : MonoBehaviour
 	public virtual void Start()
 	{
 		lastMousePosition = Input.mousePosition;
-		if ((bool)OnMouseDownRef)
+		if (OnMouseDownRef)
 		{
 			OnMouseDownObj = UnityEngine.Object.Instantiate(OnMouseDownRef, transform.position, transform.rotation) as GameObject;
 			OnMouseDownObj.renderer.enabled = false;
 		}
-		if ((bool)OnMouseFollowRef)
+		if (OnMouseFollowRef)
 		{
 			OnMouseFollowObj = UnityEngine.Object.Instantiate(OnMouseFollowRef, transform.position, transform.rotation) as GameObject;
 			OnMouseFollowObj.renderer.enabled = false;
 		}
-		if ((bool)OnMouseUpRef)
+		if (OnMouseUpRef)
 		{
 			OnMouseUpObj = UnityEngine.Object.Instantiate(OnMouseUpRef, transform.position, transform.rotation) as GameObject;
 			OnMouseUpObj.renderer.enabled = false;
 		}
-		if ((bool)OnMouseMoveRef)
+		if (OnMouseMoveRef)
 		{
 			OnMouseMoveObj = UnityEngine.Object.Instantiate(OnMouseMoveRef, transform.position, transform.rotation) as GameObject;
 			OnMouseMoveObj.renderer.enabled = false;
@@ -61,12 +61,12 @@ public class CameraMouseScreen : MonoBehaviour
 	public virtual void Update()
 	{
 		Vector3 position = camera.ScreenPointToRay(new Vector3(Input.mousePosition.x, Input.mousePosition.y, camera.nearClipPlane)).GetPoint(camera.nearClipPlane);
-		if ((bool)OnMouseFollowObj)
+		if (OnMouseFollowObj)
 		{
 			OnMouseFollowObj.transform.position = position;
 			OnMouseFollowObj.active = LeaveActive;
 		}
-		if ((bool)OnMouseMoveObj)
+		if (OnMouseMoveObj)
 		{
 			if (Input.mousePosition != (Vector3)lastMousePosition)
 			{
@@ -78,7 +78,7 @@ public class CameraMouseScreen : MonoBehaviour
 				OnMouseMoveObj.active = LeaveActive;
 			}
 		}
-		if ((bool)OnMouseDownObj)
+		if (OnMouseDownObj)
 		{
 			if (Input.GetMouseButton(0))
 			{
@@ -90,7 +90,7 @@ public class CameraMouseScreen : MonoBehaviour
 				OnMouseDownObj.active = LeaveActive;
 			}
 		}
-		if ((bool)OnMouseUpObj)
+		if (OnMouseUpObj)
 		{
 			if (!Input.GetMouseButton(0))
 			{

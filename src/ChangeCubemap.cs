@@ -15,7 +15,7 @@ public class ChangeCubemap : MonoBehaviour
 
 	public virtual void Awake()
 	{
-		if ((bool)UserMapOverride)
+		if (UserMapOverride)
 		{
 			changeMap(UserMapOverride);
 		}
@@ -24,9 +24,9 @@ public class ChangeCubemap : MonoBehaviour
 	public virtual void changeMap(Cubemap mat)
 	{
 		int num = 0;
-		if ((bool)renderer)
+		if (renderer)
 		{
-			for (; num < ((Array)renderer.materials).Length; num++)
+			for (; num < renderer.materials.Length; num++)
 			{
 				renderer.materials[num].SetTexture(TextureName, mat);
 			}
@@ -36,9 +36,9 @@ public class ChangeCubemap : MonoBehaviour
 	public virtual void changeTexture(Texture mat)
 	{
 		int num = 0;
-		if ((bool)renderer)
+		if (renderer)
 		{
-			for (; num < ((Array)renderer.materials).Length; num++)
+			for (; num < renderer.materials.Length; num++)
 			{
 				if (renderer.materials[num].HasProperty(TextureName))
 				{

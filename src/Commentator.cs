@@ -140,9 +140,9 @@ public class Commentator : MonoBehaviour {
 		int rndCnt = UnityEngine.Random.Range(0, arr.Count);
 		
 		if(rndCnt < arr.Count && arr.Count > 0) {
-			AudioClip prob = (AudioClip)arr[rndCnt];
+			AudioClip prob = arr[rndCnt];
 			
-			if(!prob) prob = (AudioClip)arr[0];
+			if(!prob) prob = arr[0];
 			if(prob) {
 				Debug.Log("PlayAudio "+s);
 				audio.PlayOneShot(prob);

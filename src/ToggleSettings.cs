@@ -15,7 +15,7 @@ public class ToggleSettings : MonoBehaviour
     public LevelController LevelControl;
     public GameObject UpgradeBtn;
 
-    public virtual new void Awake()
+    public virtual void Awake()
     {
     }
 
@@ -134,7 +134,7 @@ public class ToggleSettings : MonoBehaviour
     }
 
     // Functions to turn each setting on or off
-    public virtual new void ToggleMusic()
+    public virtual void ToggleMusic()
     {
         if (PlayerPrefs.GetInt("MUSIC") == 1)
         {
@@ -160,7 +160,7 @@ public class ToggleSettings : MonoBehaviour
         }
     }
 
-    public virtual new void ToggleTut()
+    public virtual void ToggleTut()
     {
         if (PlayerPrefs.GetInt("TUTORIAL") == 1)
         {
@@ -172,12 +172,12 @@ public class ToggleSettings : MonoBehaviour
         }
     }
 
-    public virtual new void ToggleFullscreen()
+    public virtual void ToggleFullscreen()
     {
         Screen.fullScreen = (!Screen.fullScreen);
     }
 
-    public virtual new void ToggleSound()
+    public virtual void ToggleSound()
     {
         if (PlayerPrefs.GetInt("SOUND") == 1)
         {
@@ -196,7 +196,7 @@ public class ToggleSettings : MonoBehaviour
         }
     }
 
-    public virtual new void ToggleCommentary()
+    public virtual void ToggleCommentary()
     {
         if (PlayerPrefs.GetInt("COMM") == 1)
         {
@@ -215,7 +215,7 @@ public class ToggleSettings : MonoBehaviour
         }
     }
 
-    public virtual new void ToggleFollowMode()
+    public virtual void ToggleFollowMode()
     {
         Debug.Log("ToggleFollowMode");
         var _CurrentPlayer = PlayerPrefs.GetInt("CurrentPlayer");
@@ -229,7 +229,7 @@ public class ToggleSettings : MonoBehaviour
         }
     }
 
-    public virtual new void ToggleReplay()
+    public virtual void ToggleReplay()
     {
         Debug.Log("ToggleReplay");
         var _CurrentPlayer = PlayerPrefs.GetInt("CurrentPlayer");
@@ -243,7 +243,7 @@ public class ToggleSettings : MonoBehaviour
         }
     }
 
-    public virtual new void ToggleSteering()
+    public virtual void ToggleSteering()
     {
         Debug.Log("ToggleSteering");
         var _CurrentPlayer = PlayerPrefs.GetInt("CurrentPlayer");
@@ -259,7 +259,7 @@ public class ToggleSettings : MonoBehaviour
     }
 
     // Functions to do mundane stuff
-    public virtual new void Upsell()
+    public virtual void Upsell()
     {
         string _BuyURL = string.Empty;
         string _URL = "http://www.studio.example";

@@ -24,12 +24,12 @@ public class TransformRecord : MonoBehaviour
 	private int ReplayIndex = 0;
 	private bool Replaying = false;
 
-	public virtual new void Awake()
+	public virtual void Awake()
 	{
 		Init();
 	}
 
-	public virtual new void Start()
+	public virtual void Start()
 	{
 		if (RecordOnStart)
 		{
@@ -37,14 +37,14 @@ public class TransformRecord : MonoBehaviour
 		}
 	}
 
-	public virtual new void Init()
+	public virtual void Init()
 	{
 		Positions = new List<Vector3>();
 		Rotations = new List<Quaternion>();
 		Scales = new List<Vector3>();
 	}
 
-	public virtual new void Record()
+	public virtual void Record()
 	{
 		if (!IsRecording)
 		{
@@ -77,7 +77,7 @@ public class TransformRecord : MonoBehaviour
 		Invoke("Record", Frequency);
 	}
 
-	public virtual new void StartRecording()
+	public virtual void StartRecording()
 	{
 		if (IsRecording)
 		{
@@ -90,7 +90,7 @@ public class TransformRecord : MonoBehaviour
 		Record();
 	}
 
-	public virtual new bool IsReplaying()
+	public virtual bool IsReplaying()
 	{
 		return Replaying;
 	}
@@ -142,17 +142,17 @@ public class TransformRecord : MonoBehaviour
 		Invoke("Replay", Frequency);
 	}
 
-	public virtual new void StopReplay()
+	public virtual void StopReplay()
 	{
 		Replaying = false;
 	}
 
-	public virtual new void StopRecording()
+	public virtual void StopRecording()
 	{
 		IsRecording = false;
 	}
 
-	public virtual new int GetCurrentRecordingPosition()
+	public virtual int GetCurrentRecordingPosition()
 	{
 		if (Positions.Count != 0)
 		{
@@ -172,7 +172,7 @@ public class TransformRecord : MonoBehaviour
 		}
 	}
 
-	public virtual new void ClearRecording()
+	public virtual void ClearRecording()
 	{
 		CancelInvoke("Record");
 		CancelInvoke("Replay");
@@ -183,16 +183,16 @@ public class TransformRecord : MonoBehaviour
 		Scales.Clear();
 	}
 
-	public virtual new void ReplayRecordingFromIndex(int pos)
+	public virtual void ReplayRecordingFromIndex(int pos)
 	{
 		ReplayStartIndex = pos;
 		CancelInvoke("Replay");
 
-		if (DisablePhysics && (Rigidbody)gameObject.GetComponent(typeof(Rigidbody)))
+		if (DisablePhysics && rigidbody)
 		{
-			((Rigidbody)GetComponent(typeof(Rigidbody))).rigidbody.useGravity = false;
-			((Rigidbody)GetComponent(typeof(Rigidbody))).rigidbody.isKinematic = true;
-			((Rigidbody)GetComponent(typeof(Rigidbody))).rigidbody.detectCollisions = false;
+			rigidbody.useGravity = false;
+			rigidbody.isKinematic = true;
+			rigidbody.detectCollisions = false;
 		}
 
 		ReplayIndex = ReplayStartIndex;
@@ -201,7 +201,7 @@ public class TransformRecord : MonoBehaviour
 		Replay();
 	}
 
-	public virtual new void ReplayRecordingFrom(float pos)
+	public virtual void ReplayRecordingFrom(float pos)
 	{
 		//Get the index based on what has been recorded
 		if (Positions.Count != 0)
@@ -220,7 +220,7 @@ public class TransformRecord : MonoBehaviour
 		ReplayRecordingFromIndex(ReplayStartIndex);
 	}
 
-	public virtual new void ReplayRecording()
+	public virtual void ReplayRecording()
 	{
 		ReplayRecordingFromIndex(0);
 	}

@@ -5,18 +5,18 @@ public class TriggerState : MonoBehaviour
 {
     public AudioClip[] sounds;
 
-    public virtual new void Play(string state)
+    public virtual void Play(string state)
     {
         if (animation && !animation.isPlaying)
         {
-            if ((state != string.Empty) && ((bool)animation[state]))
+            if ((state != string.Empty) && (animation[state]))
             {
                 animation.Play(state);
             }
         }
     }
 
-    public virtual new void PlaySound(string soundName)
+    public virtual void PlaySound(string soundName)
     {
         if (!audio)
         {
@@ -30,7 +30,7 @@ public class TriggerState : MonoBehaviour
         }
     }
 
-    public virtual new void PlayRandomSound(string soundName)
+    public virtual void PlayRandomSound(string soundName)
     {
         if (!audio)
         {
@@ -45,7 +45,7 @@ public class TriggerState : MonoBehaviour
         }
     }
 
-    public virtual new void StopSound(string soundName)
+    public virtual void StopSound(string soundName)
     {
         if (!audio)
         {
@@ -64,7 +64,7 @@ public class TriggerState : MonoBehaviour
         }
     }
 
-    public virtual new void OnTriggerEnter(Collider other)
+    public virtual void OnTriggerEnter(Collider other)
     {
         if (!audio)
         {

@@ -233,19 +233,19 @@ public class LevelController : MonoBehaviour
 		PlayerPrefs.SetInt("CurrentPlayer", PlayerPrefs.GetInt("Player1On"));
 		CurrentPlayer = 0;
 		Time.timeScale = DefaultTimeScale;
-		GameObject[] audio = GameObject.FindGameObjectsWithTag("Sound") as GameObject[];
+		GameObject[] audio = GameObject.FindGameObjectsWithTag("Sound");
 		
 		foreach (GameObject go in audio) {    
 			go.audio.volume = PlayerPrefs.GetInt("SOUND");
 		}
 
-		audio = GameObject.FindGameObjectsWithTag("Commentators") as GameObject[];
+		audio = GameObject.FindGameObjectsWithTag("Commentators");
 		
 		foreach (GameObject go in audio) {    
-			go.audio.volume = (float)PlayerPrefs.GetInt("COMM");
+			go.audio.volume = PlayerPrefs.GetInt("COMM");
 		}
 		
-		audio = GameObject.FindGameObjectsWithTag("Music") as GameObject[];
+		audio = GameObject.FindGameObjectsWithTag("Music");
 		
 		foreach (GameObject go in audio) {    
 			if (PlayerPrefs.GetInt("MUSIC") != 0)
@@ -381,7 +381,7 @@ public class LevelController : MonoBehaviour
 		int ii = 0;
 		Frame CurrentCardFrame = null;
 		for (int c = 0;c <= p.CurrentFrame;c++) {
-			CurrentCardFrame = (p.FrameData[c] as Frame);
+			CurrentCardFrame = p.FrameData[c];
 			str += "\n  Frame " + (c + 1) + " ------ \n";
 			if (CurrentCardFrame.ScoreIndex.Count > 0) {
 				int tempindex = CurrentCardFrame.ScoreIndex[0];
@@ -438,96 +438,96 @@ public class LevelController : MonoBehaviour
 
 
 		for (ii = 0; ii < 10;ii++) {// init Card
-			CurrentCardFrame = (p.FrameData[ii] as Frame);
+			CurrentCardFrame = p.FrameData[ii];
 
-			(CurrentCardFrame.CardFrame[0] as SpriteText).Text = "";
-			(CurrentCardFrame.CardFrame[1] as SpriteText).Text = "";
-			(CurrentCardFrame.CardFrame[2] as SpriteText).Text = "";
+			CurrentCardFrame.CardFrame[0].Text = "";
+			CurrentCardFrame.CardFrame[1].Text = "";
+			CurrentCardFrame.CardFrame[2].Text = "";
 			if (ii == 9)
-				(CurrentCardFrame.CardFrame[3] as SpriteText).Text = "";
+				CurrentCardFrame.CardFrame[3].Text = "";
 		}
 
 		for (ii = 0;ii <= p.CurrentFrame;ii++) {
-			CurrentCardFrame = (p.FrameData[ii] as Frame);
+			CurrentCardFrame = p.FrameData[ii];
 			previousSetScore = 0;
 			if (CurrentCardFrame.ScoreIndex.Count > 0) {
 				int tempindex = CurrentCardFrame.ScoreIndex[0];
 
 				// adjust size for animation
-				(CurrentCardFrame.CardFrame[1] as SpriteText).transform.localScale = new Vector3(1, 1, 1);
-				(CurrentCardFrame.CardFrame[2] as SpriteText).transform.localScale = new Vector3(1, 1, 1);
+				CurrentCardFrame.CardFrame[1].transform.localScale = new Vector3(1, 1, 1);
+				CurrentCardFrame.CardFrame[2].transform.localScale = new Vector3(1, 1, 1);
 
 				if (CurrentCardFrame.LastFrame) {	// If this is Last Frame, Put it in the right spot
-					(CurrentCardFrame.CardFrame[1] as SpriteText).Text = "";
-					(CurrentCardFrame.CardFrame[2] as SpriteText).Text = "";
-					(CurrentCardFrame.CardFrame[3] as SpriteText).Text = "";
-					(CurrentCardFrame.CardFrame[3] as SpriteText).transform.localScale = new Vector3(1, 1, 1);
+					CurrentCardFrame.CardFrame[1].Text = "";
+					CurrentCardFrame.CardFrame[2].Text = "";
+					CurrentCardFrame.CardFrame[3].Text = "";
+					CurrentCardFrame.CardFrame[3].transform.localScale = new Vector3(1, 1, 1);
 					for (int iSet = 0;iSet < CurrentCardFrame.ScoreIndex.Count;iSet++) { 
 						tempindex = CurrentCardFrame.ScoreIndex[iSet];
 						
 						if (iSet == 0) {
 							previousSetScore = p.Sets[tempindex];
 							if (p.Sets[tempindex] == 10) {
-								(CurrentCardFrame.CardFrame[1] as SpriteText).Text = "X";
+								CurrentCardFrame.CardFrame[1].Text = "X";
 							}
 							else if (p.Sets[tempindex] == 0) {
-								(CurrentCardFrame.CardFrame[1] as SpriteText).Text = "-";
+								CurrentCardFrame.CardFrame[1].Text = "-";
 							}
 							else {
-								(CurrentCardFrame.CardFrame[1] as SpriteText).Text = "" + p.Sets[tempindex];
+								CurrentCardFrame.CardFrame[1].Text = "" + p.Sets[tempindex];
 							}
 
-							ScoreCardLastText = (CurrentCardFrame.CardFrame[1] as SpriteText);
+							ScoreCardLastText = CurrentCardFrame.CardFrame[1];
 						} else if (iSet == 1) {
 							if (previousSetScore + p.Sets[tempindex] == 10 && CurrentCardFrame.FrameAward != "Strike") { // if previous and this is 10 add / but not for buffer frame
-								(CurrentCardFrame.CardFrame[2] as SpriteText).Text = "/";
+								CurrentCardFrame.CardFrame[2].Text = "/";
 							}
 							else if (p.Sets[tempindex] == 10) {
-								(CurrentCardFrame.CardFrame[2] as SpriteText).Text = "X"; 
+								CurrentCardFrame.CardFrame[2].Text = "X"; 
 							}
 							else if (p.Sets[tempindex] == 0) {
-								(CurrentCardFrame.CardFrame[2] as SpriteText).Text = "-"; 
+								CurrentCardFrame.CardFrame[2].Text = "-"; 
 							}
 							else if (previousSetScore + p.Sets[tempindex] == 10 && CurrentCardFrame.FrameAward != "Strike") { // if previous and this is 10 add / but not for buffer frame
-								(CurrentCardFrame.CardFrame[2] as SpriteText).Text = "/";
+								CurrentCardFrame.CardFrame[2].Text = "/";
 							}
 							else if (p.Sets[tempindex] == 10) {
-								(CurrentCardFrame.CardFrame[2] as SpriteText).Text = "X";
+								CurrentCardFrame.CardFrame[2].Text = "X";
 							}
 							else if (p.Sets[tempindex] == 0) {
-								(CurrentCardFrame.CardFrame[2] as SpriteText).Text = "-";
+								CurrentCardFrame.CardFrame[2].Text = "-";
 							}
 							else {
-								(CurrentCardFrame.CardFrame[2] as SpriteText).Text = "" + p.Sets[tempindex];
+								CurrentCardFrame.CardFrame[2].Text = "" + p.Sets[tempindex];
 							}
 
-							ScoreCardLastText = (CurrentCardFrame.CardFrame[2] as SpriteText);
+							ScoreCardLastText = CurrentCardFrame.CardFrame[2];
 						} else if(iSet == 2) {
 							if (p.Sets[tempindex] == 10) {
-								(CurrentCardFrame.CardFrame[3] as SpriteText).Text = "X";
-								ScoreCardLastText = (CurrentCardFrame.CardFrame[3] as SpriteText);
+								CurrentCardFrame.CardFrame[3].Text = "X";
+								ScoreCardLastText = CurrentCardFrame.CardFrame[3];
 
 							} else if(p.Sets[tempindex] == 0) {
-								(CurrentCardFrame.CardFrame[3] as SpriteText).Text = "-";
-								ScoreCardLastText = (CurrentCardFrame.CardFrame[3] as SpriteText);
+								CurrentCardFrame.CardFrame[3].Text = "-";
+								ScoreCardLastText = CurrentCardFrame.CardFrame[3];
 							}
 							else {
-								(CurrentCardFrame.CardFrame[3] as SpriteText).Text = "" + p.Sets[tempindex];
-								ScoreCardLastText = (CurrentCardFrame.CardFrame[3] as SpriteText);
+								CurrentCardFrame.CardFrame[3].Text = "" + p.Sets[tempindex];
+								ScoreCardLastText = CurrentCardFrame.CardFrame[3];
 							}
 						}
 					
 					}
 
-					(CurrentCardFrame.CardFrame[0] as SpriteText).Text = "" + CurrentCardFrame.Score+ "";
+					CurrentCardFrame.CardFrame[0].Text = "" + CurrentCardFrame.Score+ "";
 				} else {
-					(CurrentCardFrame.CardFrame[0] as SpriteText).Text = "";
-					(CurrentCardFrame.CardFrame[1] as SpriteText).Text = "";
-					(CurrentCardFrame.CardFrame[2] as SpriteText).Text = "";
+					CurrentCardFrame.CardFrame[0].Text = "";
+					CurrentCardFrame.CardFrame[1].Text = "";
+					CurrentCardFrame.CardFrame[2].Text = "";
 					if (tempindex < p.Sets.Count && p.Sets[tempindex] == 10) {
-						(CurrentCardFrame.CardFrame[1] as SpriteText).Text = "";
-						(CurrentCardFrame.CardFrame[2] as SpriteText).Text = "X";
-						ScoreCardLastText = (CurrentCardFrame.CardFrame[2] as SpriteText);
+						CurrentCardFrame.CardFrame[1].Text = "";
+						CurrentCardFrame.CardFrame[2].Text = "X";
+						ScoreCardLastText = CurrentCardFrame.CardFrame[2];
 					} else {
 						for (int iSet = 0;iSet < CurrentCardFrame.ScoreIndex.Count;iSet++) { 
 							tempindex = CurrentCardFrame.ScoreIndex[iSet];
@@ -536,28 +536,28 @@ public class LevelController : MonoBehaviour
 								if (iSet == 0) {
 									previousSetScore = p.Sets[tempindex];
 									if (previousSetScore == 0) {
-										(CurrentCardFrame.CardFrame[1] as SpriteText).Text = "-";
+										CurrentCardFrame.CardFrame[1].Text = "-";
 									} else {
-										(CurrentCardFrame.CardFrame[1] as SpriteText).Text = "" + previousSetScore;
+										CurrentCardFrame.CardFrame[1].Text = "" + previousSetScore;
 									}
-									ScoreCardLastText = (CurrentCardFrame.CardFrame[1] as SpriteText);
+									ScoreCardLastText = CurrentCardFrame.CardFrame[1];
 								} else if (iSet == 1) {
 									if (p.Sets[tempindex] + previousSetScore == 10) {
 										if (previousSetScore == 0) {
-											(CurrentCardFrame.CardFrame[1] as SpriteText).Text = "-";
+											CurrentCardFrame.CardFrame[1].Text = "-";
 										} else {
-											(CurrentCardFrame.CardFrame[1] as SpriteText).Text = "" + previousSetScore;
+											CurrentCardFrame.CardFrame[1].Text = "" + previousSetScore;
 										}
-										(CurrentCardFrame.CardFrame[2] as SpriteText).Text = "/";
-										ScoreCardLastText = (CurrentCardFrame.CardFrame[2] as SpriteText);
+										CurrentCardFrame.CardFrame[2].Text = "/";
+										ScoreCardLastText = CurrentCardFrame.CardFrame[2];
 									}
 									else if (p.Sets[tempindex] == 0) {
-										(CurrentCardFrame.CardFrame[2] as SpriteText).Text = "-";
-										ScoreCardLastText = (CurrentCardFrame.CardFrame[2] as SpriteText);
+										CurrentCardFrame.CardFrame[2].Text = "-";
+										ScoreCardLastText = CurrentCardFrame.CardFrame[2];
 									}
 									else {
-										(CurrentCardFrame.CardFrame[2] as SpriteText).Text = "" + p.Sets[tempindex];
-										ScoreCardLastText = (CurrentCardFrame.CardFrame[2] as SpriteText);
+										CurrentCardFrame.CardFrame[2].Text = "" + p.Sets[tempindex];
+										ScoreCardLastText = CurrentCardFrame.CardFrame[2];
 									}
 								}
 							}
@@ -565,19 +565,19 @@ public class LevelController : MonoBehaviour
 					}
 					if (CurrentCardFrame.FrameState == "Strike") {
 						if (CurrentCardFrame.ScoreIndex.Count >= 3 && CurrentCardFrame.ScoreIndex[2] < p.Sets.Count) {
-							(CurrentCardFrame.CardFrame[0] as SpriteText).Text = "" + CurrentCardFrame.Score+ "";
+							CurrentCardFrame.CardFrame[0].Text = "" + CurrentCardFrame.Score+ "";
 						} else {
-							(CurrentCardFrame.CardFrame[0] as SpriteText).Text = "";
+							CurrentCardFrame.CardFrame[0].Text = "";
 						}
 					} else if (CurrentCardFrame.FrameState == "Spare") {
 						if (CurrentCardFrame.ScoreIndex.Count >= 3 && CurrentCardFrame.ScoreIndex[2] < p.Sets.Count) {
-							(CurrentCardFrame.CardFrame[0] as SpriteText).Text = "" + CurrentCardFrame.Score+ "";
+							CurrentCardFrame.CardFrame[0].Text = "" + CurrentCardFrame.Score+ "";
 						} else {
-							(CurrentCardFrame.CardFrame[0] as SpriteText).Text = "";
+							CurrentCardFrame.CardFrame[0].Text = "";
 						}
 					} else {
 						if (CurrentCardFrame.ScoreIndex.Count > 0) {
-							(CurrentCardFrame.CardFrame[0] as SpriteText).Text = "" + CurrentCardFrame.Score+ "";
+							CurrentCardFrame.CardFrame[0].Text = "" + CurrentCardFrame.Score+ "";
 						}
 					}
 				}
@@ -593,20 +593,20 @@ public class LevelController : MonoBehaviour
 		if (ScoreCardLastText && getState() != "GameOver") {
 			
 			if (ScoreCardLastText.Text == "X") {
-				((ScoreCardLastText) as SpriteText).transform.localScale = new Vector3(0,0,0);
-				iTween.ScaleTo(((ScoreCardLastText) as SpriteText).gameObject, iTween.Hash("scale", new Vector3(3,3,3), "delay", 6, "time", .25f, "easetype", "linear",  "oncomplete", "OnPunchScaleComplete", "oncompletetarget", gameObject));
+				ScoreCardLastText.transform.localScale = new Vector3(0,0,0);
+				iTween.ScaleTo(ScoreCardLastText.gameObject, iTween.Hash("scale", new Vector3(3,3,3), "delay", 6, "time", .25f, "easetype", "linear",  "oncomplete", "OnPunchScaleComplete", "oncompletetarget", gameObject));
 			}
 			else if (ScoreCardLastText.Text == "/") {
-				((ScoreCardLastText) as SpriteText).transform.localScale = new Vector3(0,0,0);
-				iTween.ScaleTo(((ScoreCardLastText) as SpriteText).gameObject, iTween.Hash("scale", new Vector3(2.5f,2.5f,2.5f), "delay", 4, "time", .25f, "easetype", "linear",  "oncomplete", "OnPunchScaleComplete", "oncompletetarget", gameObject));
+				ScoreCardLastText.transform.localScale = new Vector3(0,0,0);
+				iTween.ScaleTo(ScoreCardLastText.gameObject, iTween.Hash("scale", new Vector3(2.5f,2.5f,2.5f), "delay", 4, "time", .25f, "easetype", "linear",  "oncomplete", "OnPunchScaleComplete", "oncompletetarget", gameObject));
 			}
 			else if (ScoreCardLastText.Text == "-") {
-				((ScoreCardLastText) as SpriteText).transform.localScale = new Vector3(0,0,0);
-				iTween.ScaleTo(((ScoreCardLastText) as SpriteText).gameObject, iTween.Hash("scale", new Vector3(2,2,2), "delay", 4, "time", .25f, "easetype", "linear",  "oncomplete", "OnPunchScaleComplete", "oncompletetarget", gameObject));
+				ScoreCardLastText.transform.localScale = new Vector3(0,0,0);
+				iTween.ScaleTo(ScoreCardLastText.gameObject, iTween.Hash("scale", new Vector3(2,2,2), "delay", 4, "time", .25f, "easetype", "linear",  "oncomplete", "OnPunchScaleComplete", "oncompletetarget", gameObject));
 			}
 			else {
-				((ScoreCardLastText) as SpriteText).transform.localScale = new Vector3(0,0,0);
-				iTween.ScaleTo(((ScoreCardLastText) as SpriteText).gameObject, iTween.Hash("scale", new Vector3(1.5f,1.5f,1.5f), "delay", 4, "time", .25f, "easetype", "linear", "oncomplete", "OnPunchScaleComplete", "oncompletetarget", gameObject));
+				ScoreCardLastText.transform.localScale = new Vector3(0,0,0);
+				iTween.ScaleTo(ScoreCardLastText.gameObject, iTween.Hash("scale", new Vector3(1.5f,1.5f,1.5f), "delay", 4, "time", .25f, "easetype", "linear", "oncomplete", "OnPunchScaleComplete", "oncompletetarget", gameObject));
 			}
 		}
 	}
@@ -1729,7 +1729,7 @@ public class LevelController : MonoBehaviour
 		
 		String ball = PlayerPrefs.GetString("User_" + pc.ID + "stLastBall");
 		
-		GameObject myB = GameObject.Instantiate((UnityEngine.GameObject)Resources.Load("BowlingBalls/" + ball, typeof(GameObject))) as GameObject;
+		GameObject myB = GameObject.Instantiate(Resources.Load("BowlingBalls/" + ball, typeof(GameObject))) as GameObject;
 		myB.transform.parent = DisplayBallParent.transform;
 		float Yval = 0;
 		float Xval = 0;
@@ -1776,13 +1776,13 @@ public class LevelController : MonoBehaviour
 	public virtual void StartFireworks() {
 		float RandChance = UnityEngine.Random.value;
 		if (RandChance > 0.6f) {	// 40% chance			
-			Instantiate((UnityEngine.GameObject)Resources.Load("Prefabs/Firework_01", typeof(GameObject)), new Vector3(UnityEngine.Random.Range(-250, 250),UnityEngine.Random.Range(-250, 250), 800), Quaternion.identity);
+			Instantiate(Resources.Load("Prefabs/Firework_01", typeof(GameObject)), new Vector3(UnityEngine.Random.Range(-250, 250),UnityEngine.Random.Range(-250, 250), 800), Quaternion.identity);
 		}
 		else if (RandChance > 0.2f) {	// 40% chance			
-			Instantiate((UnityEngine.GameObject)Resources.Load("Prefabs/Firework_02", typeof(GameObject)), new Vector3(UnityEngine.Random.Range(-250, 250),UnityEngine.Random.Range(-250, 250), 800), Quaternion.identity);
+			Instantiate(Resources.Load("Prefabs/Firework_02", typeof(GameObject)), new Vector3(UnityEngine.Random.Range(-250, 250),UnityEngine.Random.Range(-250, 250), 800), Quaternion.identity);
 		}
 		else {	// 20% chance			
-			Instantiate((UnityEngine.GameObject)Resources.Load("Prefabs/Firework_03", typeof(GameObject)), new Vector3(UnityEngine.Random.Range(-250, 250),UnityEngine.Random.Range(-250, 250), 800), Quaternion.identity);
+			Instantiate(Resources.Load("Prefabs/Firework_03", typeof(GameObject)), new Vector3(UnityEngine.Random.Range(-250, 250),UnityEngine.Random.Range(-250, 250), 800), Quaternion.identity);
 		}
 		Invoke("StartFireworks", UnityEngine.Random.Range(0, .6f));
 	}
