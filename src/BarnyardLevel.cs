@@ -50,11 +50,10 @@ public class BarnyardLevel : MonoBehaviour
 	{
 		UnityEngine.Debug.Log("Attach water sprite");
 		BallDust.Parent = null;
-		GameObject gameObject;
 		Vector3 position = BallDust.gameObject.transform.position;
 		position.z = 3000;
 		BallDust.gameObject.transform.position = position;
-		(ParticleSplash2.GetComponent("PositionConstraint") as PositionConstraint).Parent = (gameObject = GameObject.Find("BowlingBall"));
+		(ParticleSplash2.GetComponent("PositionConstraint") as PositionConstraint).Parent = GameObject.Find("BowlingBall");
 		BallDustEmit.emit = false;
 		Monster.PlayAnim(2);
 	}
@@ -62,8 +61,7 @@ public class BarnyardLevel : MonoBehaviour
 	public virtual void Rolling()
 	{
 		BallDust.gameObject.SetActiveRecursively(true);
-		GameObject gameObject = GameObject.Find("BowlingBall");
-		BallDust.Parent = gameObject;
+		BallDust.Parent = GameObject.Find("BowlingBall");
 	}
 
 	public virtual void Update()

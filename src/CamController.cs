@@ -50,14 +50,13 @@ public class CamController : MonoBehaviour
 	{
 		if (Positions != null && Positions.Count != 0)
 		{
-			float num = time;
 			int index = UnityEngine.Random.Range(0, Positions.Count);
 			StopAllCams();
 			GameObject gameObject = Positions[index].gameObject;
 			CamPathPosition camPathPosition = gameObject.GetComponent("CamPathPosition") as CamPathPosition;
-			if (num == -1 && camPathPosition)
+			if (time == -1 && camPathPosition)
 			{
-				num = camPathPosition.Time;
+				time = camPathPosition.Time;
 			}
 			if (gameObject.transform.Find("LookAt"))
 			{
@@ -85,44 +84,41 @@ public class CamController : MonoBehaviour
 				}
 				if (camPathPosition.MatchFinalRotation)
 				{
-					GameObject gameObject2 = UnityEngine.Camera.main.gameObject;
 					Hashtable hash = new Hashtable();
 					hash.Add("rotation", camPathPosition.GetLastPoint());
-					hash.Add("time", num - 0.1f);
+					hash.Add("time", time - 0.1f);
 					hash.Add("delay", camPathPosition.Delay + 0.1f);
 					hash.Add("easetype", camPathPosition.Ease);
 					hash.Add("looptype", camPathPosition.Loop);
-					iTween.RotateTo(gameObject2, hash);
+					iTween.RotateTo(UnityEngine.Camera.main.gameObject, hash);
 				}
 				if (camPathPosition.Time > 0)
 				{
-					num = camPathPosition.Time;
+					time = camPathPosition.Time;
 				}
 				if (callbacktarget && !string.IsNullOrEmpty(callback))
 				{
-					GameObject gameObject3 = UnityEngine.Camera.main.gameObject;
 					Hashtable hash2 = new Hashtable();
 					hash2.Add("path", path);
 					hash2.Add("oncompletetarget", callbacktarget);
 					hash2.Add("oncomplete", callback);
 					hash2.Add("orienttopath", camPathPosition.OrientToPath);
-					hash2.Add("time", num);
+					hash2.Add("time", time);
 					hash2.Add("delay", camPathPosition.Delay);
 					hash2.Add("easetype", camPathPosition.Ease);
 					hash2.Add("looptype", camPathPosition.Loop);
-					iTween.MoveTo(gameObject3, hash2);
+					iTween.MoveTo(UnityEngine.Camera.main.gameObject, hash2);
 				}
 				else
 				{
-					GameObject gameObject4 = UnityEngine.Camera.main.gameObject;
 					Hashtable hash3 = new Hashtable();
 					hash3.Add("path", path);
 					hash3.Add("orienttopath", camPathPosition.OrientToPath);
-					hash3.Add("time", num);
+					hash3.Add("time", time);
 					hash3.Add("delay", camPathPosition.Delay);
 					hash3.Add("easetype", camPathPosition.Ease);
 					hash3.Add("looptype", camPathPosition.Loop);
-					iTween.MoveTo(gameObject4, hash3);
+					iTween.MoveTo(UnityEngine.Camera.main.gameObject, hash3);
 				}
 			}
 			else

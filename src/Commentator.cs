@@ -134,8 +134,7 @@ public class Commentator : MonoBehaviour {
 	}
 	
 	public virtual float PlayAudio(string s) {
-		List<AudioClip> arr;
-		arr = GetArray(s);
+		List<AudioClip> arr = GetArray(s);
 		
 		int rndCnt = UnityEngine.Random.Range(0, arr.Count);
 		

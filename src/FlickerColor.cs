@@ -51,7 +51,6 @@ public class FlickerColor : MonoBehaviour
 	public virtual void ColorFlicker()
 	{
 		Color color = RandomColors[UnityEngine.Random.Range(0, RandomColors.Length)];
-		GameObject gameObject = this.gameObject;
 		Hashtable hash = new Hashtable();
 		hash.Add("color", color);
 		hash.Add("includechildren", false);

@@ -97,12 +97,10 @@ public class LocalHighscore : MonoBehaviour
 
 	public virtual int SubmitScore(string name, int score, string table)
 	{
-		int tempScore = 0;
-		string tempName = null;
+		int tempScore = score;
+		string tempName = name;
 		int holdScore = 0;
 		string holdName = null;
-		tempScore = score;
-		tempName = name;
 		int placement = -1;
 		for (int i = 0; i < HighScoreCount; i++)
 		{

@@ -43,34 +43,30 @@ public class LotusLevel : MonoBehaviour
 
 	public virtual void OpenDoors()
 	{
-		GameObject gameObject = LeftDoor;
 		Hashtable hashtable = new Hashtable();
 		hashtable.Add("x", 150);
 		hashtable.Add("easetype", "easeOutSine");
 		hashtable.Add("time", 4);
-		iTween.MoveTo(gameObject, hashtable);
-		GameObject gameObject2 = RightDoor;
+		iTween.MoveTo(LeftDoor, hashtable);
 		Hashtable hashtable2 = new Hashtable();
 		hashtable2.Add("x", -150);
 		hashtable2.Add("easetype", "easeOutSine");
 		hashtable2.Add("time", 4);
-		iTween.MoveTo(gameObject2, hashtable2);
+		iTween.MoveTo(RightDoor, hashtable2);
 	}
 
 	public virtual void CloseDoors()
 	{
-		GameObject gameObject = LeftDoor;
 		Hashtable hashtable = new Hashtable();
 		hashtable.Add("x", 0);
 		hashtable.Add("easetype", "easeOutBounce");
 		hashtable.Add("time", 5);
-		iTween.MoveTo(gameObject, hashtable);
-		GameObject gameObject2 = RightDoor;
+		iTween.MoveTo(LeftDoor, hashtable);
 		Hashtable hashtable2 = new Hashtable();
 		hashtable2.Add("x", 0);
 		hashtable2.Add("easetype", "easeOutBounce");
 		hashtable2.Add("time", 5);
-		iTween.MoveTo(gameObject2, hashtable2);
+		iTween.MoveTo(RightDoor, hashtable2);
 	}
 
 	public virtual void DoActivateTrigger()

@@ -10,8 +10,7 @@ public class Pin_UI : MonoBehaviour
 
     public virtual void InitGame()
     {
-        var pinCamera = GameObject.Find("Pin_CloseUpCam");
-        PinCamera = pinCamera;
+        PinCamera = GameObject.Find("Pin_CloseUpCam");
     }
 
     public bool RealTime;

@@ -145,8 +145,7 @@ public class ToggleSettings : MonoBehaviour
             PlayerPrefs.SetInt("MUSIC", 1);
         }
 
-        GameObject[] List1;
-        List1 = GameObject.FindGameObjectsWithTag("Music");
+        GameObject[] List1 = GameObject.FindGameObjectsWithTag("Music");
         foreach (GameObject Item in List1)
         {
             if (PlayerPrefs.GetInt("MUSIC") != 0)
@@ -188,8 +187,7 @@ public class ToggleSettings : MonoBehaviour
             PlayerPrefs.SetInt("SOUND", 1);
         }
 
-        GameObject[] List1;
-        List1 = GameObject.FindGameObjectsWithTag("Sound");
+        GameObject[] List1 = GameObject.FindGameObjectsWithTag("Sound");
         foreach (GameObject Item in List1)
         {
             Item.audio.volume = PlayerPrefs.GetInt("SOUND");
@@ -207,8 +205,7 @@ public class ToggleSettings : MonoBehaviour
             PlayerPrefs.SetInt("COMM", 1);
         }
 
-        GameObject[] List1;
-        List1 = GameObject.FindGameObjectsWithTag("Commentators");
+        GameObject[] List1 = GameObject.FindGameObjectsWithTag("Commentators");
         foreach (GameObject Item in List1)
         {
             Item.audio.volume = PlayerPrefs.GetInt("COMM");
@@ -261,10 +258,9 @@ public class ToggleSettings : MonoBehaviour
     // Functions to do mundane stuff
     public virtual void Upsell()
     {
-        string _BuyURL = string.Empty;
         string _URL = "http://www.studio.example";
 
-        _BuyURL = PlayerPrefs.GetString("buy_URL_PC");
+        string _BuyURL = PlayerPrefs.GetString("buy_URL_PC");
         if (_BuyURL != string.Empty)
         {
             _URL = _BuyURL;

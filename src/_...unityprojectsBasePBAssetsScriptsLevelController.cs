@@ -321,8 +321,7 @@ public class LevelController : MonoBehaviour
 		PausedState = getState();
 		MenuBgk.SetActiveRecursively(true);
 		MoveMeterOut();
-		int skPinstotal;
-		skPinstotal = PlayerPrefs.GetInt("skPinsPurchased") + PlayerPrefs.GetInt("skPinsEarned") - PlayerPrefs.GetInt("skPinsSpent");
+		int skPinstotal = PlayerPrefs.GetInt("skPinsPurchased") + PlayerPrefs.GetInt("skPinsEarned") - PlayerPrefs.GetInt("skPinsSpent");
 				
 		GoldpinTotal.Text = System.Text.RegularExpressions.Regex.Replace(skPinstotal+"", "(\\d)(?=(\\d{3})+$)", "$1,");
 		OptionsPanelMgr.BringInImmediate("BallSelect_Panel");
@@ -340,8 +339,7 @@ public class LevelController : MonoBehaviour
 		MenuBgk.SetActiveRecursively(true);
 		MoveMeterOut();
 		
-		int skPinstotal;
-		skPinstotal = PlayerPrefs.GetInt("skPinsPurchased") + PlayerPrefs.GetInt("skPinsEarned") - PlayerPrefs.GetInt("skPinsSpent");
+		int skPinstotal = PlayerPrefs.GetInt("skPinsPurchased") + PlayerPrefs.GetInt("skPinsEarned") - PlayerPrefs.GetInt("skPinsSpent");
 		
 		GoldpinTotal.Text = System.Text.RegularExpressions.Regex.Replace(skPinstotal+"", "(\\d)(?=(\\d{3})+$)", "$1,");
 		PanelMgr.BringInImmediate("Options_Panel");
@@ -767,8 +765,7 @@ public class LevelController : MonoBehaviour
 		int skPins = PlayerPrefs.GetInt("skPinsEarned");
 		PlayerPrefs.SetInt("skPinsEarned", skPins + totalPins);
 		
-		int skPinstotal;
-		skPinstotal = PlayerPrefs.GetInt("skPinsPurchased") + PlayerPrefs.GetInt("skPinsEarned") - PlayerPrefs.GetInt("skPinsSpent");
+		int skPinstotal = PlayerPrefs.GetInt("skPinsPurchased") + PlayerPrefs.GetInt("skPinsEarned") - PlayerPrefs.GetInt("skPinsSpent");
 		
 		EndTotalGoldPinsInfoText.Text = System.Text.RegularExpressions.Regex.Replace(totalPins+"", "(\\d)(?=(\\d{3})+$)", "$1,") + " Golden Pins Earned";
 		EndPromptInfo.Text = "You have " + System.Text.RegularExpressions.Regex.Replace(skPinstotal+"", "(\\d)(?=(\\d{3})+$)", "$1,") + " golden pins to spend!";
@@ -1368,8 +1365,7 @@ public class LevelController : MonoBehaviour
 		}
 
 		playCheerSound();
-		String  power; 
-		power = PlayerPrefs.GetString("CurrentPowerUp");
+		String power = PlayerPrefs.GetString("CurrentPowerUp");
 		
 		if (power == "PowerUpBomb") AchievementMgr.AwardAchievement("pow_bomb1", 100);
 		else if (power == "PowerUpSplit") AchievementMgr.AwardAchievement("pow_splits1", 100);
@@ -1810,8 +1806,7 @@ public class LevelController : MonoBehaviour
 
 		AchievementMgr.CheckAchievementsEarned();
 
-		int[] placing;
-		placing = BringInRank();
+		int[] placing = BringInRank();
 		int iori = 0;
 		int tp = 0;
 		int ts = 0;

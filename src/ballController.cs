@@ -429,8 +429,7 @@ public void OnCollisionEnter (Collision collision)
 			CForce.torque = new Vector3( 0, CForce.torque.y, CForce.torque.z );
 			CForce.torque = new Vector3( CForce.torque.x, 0, CForce.torque.z );
 			CForce.torque = new Vector3( CForce.torque.x, CForce.torque.y, 0 );
-			int CNTUp;
-			CNTUp = LevelControl.PinSetup.PinsUpCount();
+			int CNTUp = LevelControl.PinSetup.PinsUpCount();
 	   		if ( collision.gameObject.name == "Pin_7" || collision.gameObject.name == "Pin_10" )
 				LevelControl.playSound("1_Pin_SND");
 			else
