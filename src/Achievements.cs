@@ -310,12 +310,12 @@ public void ParseAchievementNames() {
 	Debug.Log("Building Achievements:");
 	
 	var txt = Resources.Load("AchievementNames", typeof(TextAsset)) as TextAsset;
-	var txt2 = Resources.Load("AchievementEarned", typeof(TextAsset)) as TextAsset;
-	var txt3 = Resources.Load("AchievementNotEarned", typeof(TextAsset)) as TextAsset;
+	var earnedText = Resources.Load("AchievementEarned", typeof(TextAsset)) as TextAsset;
+	var notEarnedText = Resources.Load("AchievementNotEarned", typeof(TextAsset)) as TextAsset;
 	
 	var lines  = txt.text.Split("\n"[0]);
-	var lines2  = txt2.text.Split("\n"[0]);
-	var lines3  = txt3.text.Split("\n"[0]);
+	var earnedLines  = earnedText.text.Split("\n"[0]);
+	var notEarnedLines  = notEarnedText.text.Split("\n"[0]);
 	
 	int x = 0;
 	int page = 0; 
@@ -327,8 +327,8 @@ public void ParseAchievementNames() {
 	
 	for (x=0; x<lines.Length; x++) {
 		var pair = lines[x].Split(":"[0]);
-		var pair2 = lines2[x].Split(":"[0]);
-		var pair3 = lines3[x].Split(":"[0]);
+		var earnedPair = earnedLines[x].Split(":"[0]);
+		var notEarnedPair = notEarnedLines[x].Split(":"[0]);
 		
 		if (pair != null && pair.Length == 2) {
 			string key = pair[0];
@@ -345,8 +345,8 @@ public void ParseAchievementNames() {
 			B.Title.Text = data;
 			B.name = key;
 			
-			B.EarnedInfo = pair2[1]+"";
-			B.NonEarnedInfo = pair3[1]+"";
+			B.EarnedInfo = earnedPair[1]+"";
+			B.NonEarnedInfo = notEarnedPair[1]+"";
 			
 			B.Desc.renderCamera = GUI_Cam;
 			

@@ -25,9 +25,9 @@ public class BarnyardLevel : MonoBehaviour
 		position.z = 3000;
 		BallDust.gameObject.transform.position = position;
 		ResetSheep();
-		Vector3 position2 = ParticleSplash2.transform.position;
-		position2.z = 3000;
-		ParticleSplash2.transform.position = position2;
+		Vector3 splashPosition = ParticleSplash2.transform.position;
+		splashPosition.z = 3000;
+		ParticleSplash2.transform.position = splashPosition;
 		(ParticleSplash2.GetComponent("PositionConstraint") as PositionConstraint).Parent = null;
 	}
 
@@ -40,9 +40,9 @@ public class BarnyardLevel : MonoBehaviour
 		position.z = 3000;
 		BallDust.gameObject.transform.position = position;
 		ResetSheep();
-		Vector3 position2 = ParticleSplash2.transform.position;
-		position2.z = 3000;
-		ParticleSplash2.transform.position = position2;
+		Vector3 splashPosition = ParticleSplash2.transform.position;
+		splashPosition.z = 3000;
+		ParticleSplash2.transform.position = splashPosition;
 		(ParticleSplash2.GetComponent("PositionConstraint") as PositionConstraint).Parent = null;
 	}
 

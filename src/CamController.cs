@@ -52,19 +52,19 @@ public class CamController : MonoBehaviour
 		{
 			int index = UnityEngine.Random.Range(0, Positions.Count);
 			StopAllCams();
-			GameObject gameObject = Positions[index].gameObject;
-			CamPathPosition camPathPosition = gameObject.GetComponent("CamPathPosition") as CamPathPosition;
+			GameObject camPosition = Positions[index].gameObject;
+			CamPathPosition camPathPosition = camPosition.GetComponent("CamPathPosition") as CamPathPosition;
 			if (time == -1 && camPathPosition)
 			{
 				time = camPathPosition.Time;
 			}
-			if (gameObject.transform.Find("LookAt"))
+			if (camPosition.transform.Find("LookAt"))
 			{
-				LockTarget = gameObject.transform.Find("LookAt").gameObject;
+				LockTarget = camPosition.transform.Find("LookAt").gameObject;
 			}
-			else if (gameObject.transform.Find("InitLookAt"))
+			else if (camPosition.transform.Find("InitLookAt"))
 			{
-				InitLockTarget = gameObject.transform.Find("InitLookAt").gameObject;
+				InitLockTarget = camPosition.transform.Find("InitLookAt").gameObject;
 				UnityEngine.Camera.main.transform.LookAt(InitLockTarget.transform.position);
 			}
 			else if (DefaultLockObject != string.Empty)
@@ -98,32 +98,32 @@ public class CamController : MonoBehaviour
 				}
 				if (callbacktarget && !string.IsNullOrEmpty(callback))
 				{
-					Hashtable hash2 = new Hashtable();
-					hash2.Add("path", path);
-					hash2.Add("oncompletetarget", callbacktarget);
-					hash2.Add("oncomplete", callback);
-					hash2.Add("orienttopath", camPathPosition.OrientToPath);
-					hash2.Add("time", time);
-					hash2.Add("delay", camPathPosition.Delay);
-					hash2.Add("easetype", camPathPosition.Ease);
-					hash2.Add("looptype", camPathPosition.Loop);
-					iTween.MoveTo(UnityEngine.Camera.main.gameObject, hash2);
+					Hashtable hash = new Hashtable();
+					hash.Add("path", path);
+					hash.Add("oncompletetarget", callbacktarget);
+					hash.Add("oncomplete", callback);
+					hash.Add("orienttopath", camPathPosition.OrientToPath);
+					hash.Add("time", time);
+					hash.Add("delay", camPathPosition.Delay);
+					hash.Add("easetype", camPathPosition.Ease);
+					hash.Add("looptype", camPathPosition.Loop);
+					iTween.MoveTo(UnityEngine.Camera.main.gameObject, hash);
 				}
 				else
 				{
-					Hashtable hash3 = new Hashtable();
-					hash3.Add("path", path);
-					hash3.Add("orienttopath", camPathPosition.OrientToPath);
-					hash3.Add("time", time);
-					hash3.Add("delay", camPathPosition.Delay);
-					hash3.Add("easetype", camPathPosition.Ease);
-					hash3.Add("looptype", camPathPosition.Loop);
-					iTween.MoveTo(UnityEngine.Camera.main.gameObject, hash3);
+					Hashtable hash = new Hashtable();
+					hash.Add("path", path);
+					hash.Add("orienttopath", camPathPosition.OrientToPath);
+					hash.Add("time", time);
+					hash.Add("delay", camPathPosition.Delay);
+					hash.Add("easetype", camPathPosition.Ease);
+					hash.Add("looptype", camPathPosition.Loop);
+					iTween.MoveTo(UnityEngine.Camera.main.gameObject, hash);
 				}
 			}
 			else
 			{
-				UnityEngine.Camera.main.transform.position = gameObject.transform.position;
+				UnityEngine.Camera.main.transform.position = camPosition.transform.position;
 			}
 		}
 	}

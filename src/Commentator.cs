@@ -22,12 +22,12 @@ public class Commentator : MonoBehaviour {
 	private List<AudioClip > SPLIT = new List<AudioClip>();
 	private List<AudioClip > SPLIT710 = new List<AudioClip>();
 	private List<AudioClip > SPLITPICKUP = new List<AudioClip>();
-	public string bw;
+	public string CommentatorName;
 
 	public virtual void Init() {
-		bw = this.name;
+		CommentatorName = this.name;
 
-		Debug.Log("Load "+bw+" AudioClips.");
+		Debug.Log("Load "+CommentatorName+" AudioClips.");
 		LoadAll();
 	}
 	
@@ -52,8 +52,8 @@ public class Commentator : MonoBehaviour {
 	}
 	
 	public virtual void LoadAudioClips(string folder) {
-		UnityEngine.Object[] arr = Resources.LoadAll("Audio/COMMENTATORS/"+bw+"/"+folder, typeof(AudioClip));
-		Debug.Log("Load Audio clips for : "+bw+" "+folder+" "+arr.Length);
+		UnityEngine.Object[] arr = Resources.LoadAll("Audio/COMMENTATORS/"+CommentatorName+"/"+folder, typeof(AudioClip));
+		Debug.Log("Load Audio clips for : "+CommentatorName+" "+folder+" "+arr.Length);
 		if(arr == null) {Debug.Log("arr is FD UP for "+folder); return;}
 		
 		for(int i=0; i<arr.Length; i++) {
@@ -139,16 +139,16 @@ public class Commentator : MonoBehaviour {
 		int rndCnt = UnityEngine.Random.Range(0, arr.Count);
 		
 		if(rndCnt < arr.Count && arr.Count > 0) {
-			AudioClip prob = arr[rndCnt];
+			AudioClip clip = arr[rndCnt];
 			
-			if(!prob) prob = arr[0];
-			if(prob) {
+			if(!clip) clip = arr[0];
+			if(clip) {
 				Debug.Log("PlayAudio "+s);
-				audio.PlayOneShot(prob);
+				audio.PlayOneShot(clip);
 				arr.RemoveAt(rndCnt);
 				if(arr.Count == 0) LoadAudioClips(s.ToUpper());
 			
-				return(prob.length);
+				return(clip.length);
 			}
 		}
 		return 0;

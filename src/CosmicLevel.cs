@@ -50,13 +50,13 @@ public class CosmicLevel : MonoBehaviour {
 	public virtual void MoveAlien() {
 		if(!AlienReadyToGo) return;
 		
-		float ranzr = UnityEngine.Random.value;
+		float pathRoll = UnityEngine.Random.value;
 		AlienReadyToGo = false;
 		
-		if(ranzr > 0.8f) DoPath1();
-		else if(ranzr > 0.6f) DoPath2();
-		else if(ranzr > 0.4f) DoPath4();
-		else if(ranzr > 0.2f) DoPath5();
+		if(pathRoll > 0.8f) DoPath1();
+		else if(pathRoll > 0.6f) DoPath2();
+		else if(pathRoll > 0.4f) DoPath4();
+		else if(pathRoll > 0.2f) DoPath5();
 		else DoPath3();
 	}
 	
@@ -74,14 +74,14 @@ public class CosmicLevel : MonoBehaviour {
 		paths[5] = new Vector3(300, 100, zpos);
 		paths[6] = new Vector3(300, 50, zpos);
 		
-		float ranz = UnityEngine.Random.value;
-		if(ranz > 0.8f) {
+		float exitRoll = UnityEngine.Random.value;
+		if(exitRoll > 0.8f) {
 			paths[7] = new Vector3(300, 1000, zpos);
 		}
-		else if(ranz > 0.6f) {
+		else if(exitRoll > 0.6f) {
 			paths[7] = new Vector3(300, -1000, zpos);
 		}
-		else if(ranz > 0.4f) {
+		else if(exitRoll > 0.4f) {
 			paths[7] = new Vector3(-3000, 50, zpos);
 		}
 		else {
@@ -114,10 +114,10 @@ public class CosmicLevel : MonoBehaviour {
 		paths[5] = new Vector3(-200, 100, zpos);
 		paths[6] = new Vector3(-200, 50, zpos);
 		
-		float ranz = UnityEngine.Random.value;
-		if(ranz > 0.75f) paths[7] = new Vector3(-200, 2000, zpos);
-		else if(ranz > 0.5f) paths[7] = new Vector3(-200, -2000, zpos);
-		else if(ranz > 0.25f) paths[7] = new Vector3(-3000, 50, zpos);
+		float exitRoll = UnityEngine.Random.value;
+		if(exitRoll > 0.75f) paths[7] = new Vector3(-200, 2000, zpos);
+		else if(exitRoll > 0.5f) paths[7] = new Vector3(-200, -2000, zpos);
+		else if(exitRoll > 0.25f) paths[7] = new Vector3(-3000, 50, zpos);
 		else paths[7] = new Vector3(3000, 50, zpos);
 		
 		iTween.MoveTo(Alien, iTween.Hash("path", paths, "islocal", true, "movetopath", false, "speed", 500, "easetype", "linear", "oncomplete", "AlienReady","oncompletetarget", this.gameObject));
@@ -126,26 +126,26 @@ public class CosmicLevel : MonoBehaviour {
 	public virtual void DoPath3() {
 		Vector3[] paths = new Vector3[12];
 		
-		int xzpos = UnityEngine.Random.Range(-190, 190);
+		int xpos = UnityEngine.Random.Range(-190, 190);
 		int zpos = UnityEngine.Random.Range(-1000, -2500);
 		
-		Alien.transform.localPosition =  new Vector3(xzpos, 200, 300);
+		Alien.transform.localPosition =  new Vector3(xpos, 200, 300);
 		
-		paths[0] = new Vector3(xzpos, 200, 300);
-		paths[1] = new Vector3(xzpos, 200, zpos);
-		paths[2] = new Vector3(xzpos, 150, zpos);
-		paths[3] = new Vector3(xzpos, 200, zpos);
-		paths[4] = new Vector3(xzpos, 150, zpos);
-		paths[5] = new Vector3(xzpos, 200, zpos);
-		paths[6] = new Vector3(xzpos, 150, zpos);
-		paths[7] = new Vector3(xzpos, 200, zpos);
-		paths[8] = new Vector3(xzpos, 150, zpos);
-		paths[9] = new Vector3(xzpos, 200, zpos);
-		paths[10] = new Vector3(xzpos, 150, zpos);
+		paths[0] = new Vector3(xpos, 200, 300);
+		paths[1] = new Vector3(xpos, 200, zpos);
+		paths[2] = new Vector3(xpos, 150, zpos);
+		paths[3] = new Vector3(xpos, 200, zpos);
+		paths[4] = new Vector3(xpos, 150, zpos);
+		paths[5] = new Vector3(xpos, 200, zpos);
+		paths[6] = new Vector3(xpos, 150, zpos);
+		paths[7] = new Vector3(xpos, 200, zpos);
+		paths[8] = new Vector3(xpos, 150, zpos);
+		paths[9] = new Vector3(xpos, 200, zpos);
+		paths[10] = new Vector3(xpos, 150, zpos);
 		
-		float ranz = UnityEngine.Random.value;
-		if(ranz > 0.66f) paths[11] = new Vector3(xzpos, 2000, zpos);
-		else if(ranz > 0.33f) paths[11] = new Vector3(-3000, 150, zpos);
+		float exitRoll = UnityEngine.Random.value;
+		if(exitRoll > 0.66f) paths[11] = new Vector3(xpos, 2000, zpos);
+		else if(exitRoll > 0.33f) paths[11] = new Vector3(-3000, 150, zpos);
 		else paths[11] = new Vector3(3000, 150, zpos);
 		
 		iTween.MoveTo(Alien, iTween.Hash("path", paths, "islocal", true, "movetopath", false, "speed", 500, "easetype", "linear", "oncomplete", "AlienReady","oncompletetarget", this.gameObject));

@@ -90,8 +90,8 @@ public class GravitySwitch : MonoBehaviour {
 	public virtual void TurnOffAirResistance() {
 		GameObject[] SoundObjects = GameObject.FindGameObjectsWithTag("Sound");
 		
-		foreach(GameObject Game in SoundObjects) {
-			Game.audio.volume = PlayerPrefs.GetInt("SOUND");
+		foreach(GameObject soundObject in SoundObjects) {
+			soundObject.audio.volume = PlayerPrefs.GetInt("SOUND");
 		}
 	}
 	

@@ -107,25 +107,25 @@ public class Intro : MonoBehaviour {
 		Debug.Log("LoadSplashScreens");
 		
 		//check how much splash files we got to work with...
-		int lvl = 1;
-		string strFilePNG = System.IO.Path.GetFullPath("" + Application.dataPath + "/../branding/splash" + lvl + ".png");
-		string strFileJPG = System.IO.Path.GetFullPath("" + Application.dataPath + "/../branding/splash" + lvl + ".jpg");
+		int splashNumber = 1;
+		string strFilePNG = System.IO.Path.GetFullPath("" + Application.dataPath + "/../branding/splash" + splashNumber + ".png");
+		string strFileJPG = System.IO.Path.GetFullPath("" + Application.dataPath + "/../branding/splash" + splashNumber + ".jpg");
 		
  		while(System.IO.File.Exists(strFileJPG) || (System.IO.File.Exists(strFilePNG))) {
 			Debug.Log("file exists " + strFileJPG + "   " + System.IO.File.Exists(strFileJPG));
-			lvl++;
-			strFilePNG = System.IO.Path.GetFullPath("" + Application.dataPath + "/../branding/splash" + lvl + ".png");
-			strFileJPG = System.IO.Path.GetFullPath("" + Application.dataPath + "/../branding/splash" + lvl + ".jpg");
+			splashNumber++;
+			strFilePNG = System.IO.Path.GetFullPath("" + Application.dataPath + "/../branding/splash" + splashNumber + ".png");
+			strFileJPG = System.IO.Path.GetFullPath("" + Application.dataPath + "/../branding/splash" + splashNumber + ".jpg");
 		}
 		
 		//remove our last try, because there will have been none left.
-		lvl--;
+		splashNumber--;
 		
-		if(lvl > 0) {
-			Debug.Log(lvl);
+		if(splashNumber > 0) {
+			Debug.Log(splashNumber);
 			 
-			Textures = new Texture2D[lvl];
-			WWWImageLoaders = new WWW[lvl];
+			Textures = new Texture2D[splashNumber];
+			WWWImageLoaders = new WWW[splashNumber];
 		
 			CheckLoaders = true;
 			for(int i=0;i<Textures.Length;i++) {

@@ -51,10 +51,10 @@ public class LocalHighscore : MonoBehaviour
 		for (i = 0; i < split.Length; i++)
 		{
 			string[] temp = split[i].Split(new char[1] { ':' });
-			string[] b = temp[1].Split(new char[1] { ',' });
-			string[] c = b[0].Split(new char[1] { '=' });
+			string[] fields = temp[1].Split(new char[1] { ',' });
+			string[] namePair = fields[0].Split(new char[1] { '=' });
 			Levels[i] = temp[0];
-			LevelsName[i] = c[1];
+			LevelsName[i] = namePair[1];
 		}
 	}
 

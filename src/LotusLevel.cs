@@ -43,30 +43,30 @@ public class LotusLevel : MonoBehaviour
 
 	public virtual void OpenDoors()
 	{
-		Hashtable hashtable = new Hashtable();
-		hashtable.Add("x", 150);
-		hashtable.Add("easetype", "easeOutSine");
-		hashtable.Add("time", 4);
-		iTween.MoveTo(LeftDoor, hashtable);
-		Hashtable hashtable2 = new Hashtable();
-		hashtable2.Add("x", -150);
-		hashtable2.Add("easetype", "easeOutSine");
-		hashtable2.Add("time", 4);
-		iTween.MoveTo(RightDoor, hashtable2);
+		Hashtable leftDoorMove = new Hashtable();
+		leftDoorMove.Add("x", 150);
+		leftDoorMove.Add("easetype", "easeOutSine");
+		leftDoorMove.Add("time", 4);
+		iTween.MoveTo(LeftDoor, leftDoorMove);
+		Hashtable rightDoorMove = new Hashtable();
+		rightDoorMove.Add("x", -150);
+		rightDoorMove.Add("easetype", "easeOutSine");
+		rightDoorMove.Add("time", 4);
+		iTween.MoveTo(RightDoor, rightDoorMove);
 	}
 
 	public virtual void CloseDoors()
 	{
-		Hashtable hashtable = new Hashtable();
-		hashtable.Add("x", 0);
-		hashtable.Add("easetype", "easeOutBounce");
-		hashtable.Add("time", 5);
-		iTween.MoveTo(LeftDoor, hashtable);
-		Hashtable hashtable2 = new Hashtable();
-		hashtable2.Add("x", 0);
-		hashtable2.Add("easetype", "easeOutBounce");
-		hashtable2.Add("time", 5);
-		iTween.MoveTo(RightDoor, hashtable2);
+		Hashtable leftDoorMove = new Hashtable();
+		leftDoorMove.Add("x", 0);
+		leftDoorMove.Add("easetype", "easeOutBounce");
+		leftDoorMove.Add("time", 5);
+		iTween.MoveTo(LeftDoor, leftDoorMove);
+		Hashtable rightDoorMove = new Hashtable();
+		rightDoorMove.Add("x", 0);
+		rightDoorMove.Add("easetype", "easeOutBounce");
+		rightDoorMove.Add("time", 5);
+		iTween.MoveTo(RightDoor, rightDoorMove);
 	}
 
 	public virtual void DoActivateTrigger()

@@ -123,8 +123,8 @@ public class PowerUpBomb : MonoBehaviour {
 	
 	public void Explode () {
 		int currentPlayer = PlayerPrefs.GetInt("CurrentPlayer");
-		int powusesUsed = PlayerPrefs.GetInt("User_"+currentPlayer+"stPowerUpsUsed");
-		PlayerPrefs.SetInt("User_"+currentPlayer+"stPowerUpsUsed", powusesUsed + 1);
+		int powerUpsUsed = PlayerPrefs.GetInt("User_"+currentPlayer+"stPowerUpsUsed");
+		PlayerPrefs.SetInt("User_"+currentPlayer+"stPowerUpsUsed", powerUpsUsed + 1);
 		
 		Vector3 explosionPos = transform.position;
 		int ballsLeft = PlayerPrefs.GetInt("PowerUpBomb");

@@ -32,8 +32,8 @@ public abstract class PowerUpTap : MonoBehaviour {
 		if (Input.GetMouseButton(0)) {
 			effectDone = true;
 			int currentPlayer = PlayerPrefs.GetInt("CurrentPlayer");
-			int powusesUsed = PlayerPrefs.GetInt("User_"+currentPlayer+"stPowerUpsUsed");
-			PlayerPrefs.SetInt("User_"+currentPlayer+"stPowerUpsUsed", powusesUsed + 1);
+			int powerUpsUsed = PlayerPrefs.GetInt("User_"+currentPlayer+"stPowerUpsUsed");
+			PlayerPrefs.SetInt("User_"+currentPlayer+"stPowerUpsUsed", powerUpsUsed + 1);
 			int ballsLeft = PlayerPrefs.GetInt(GetType().Name);
 			PlayerPrefs.SetInt(GetType().Name, Mathf.Max(ballsLeft-1, 0));
 			Use();

@@ -145,8 +145,8 @@ public class ToggleSettings : MonoBehaviour
             PlayerPrefs.SetInt("MUSIC", 1);
         }
 
-        GameObject[] List1 = GameObject.FindGameObjectsWithTag("Music");
-        foreach (GameObject Item in List1)
+        GameObject[] musicObjects = GameObject.FindGameObjectsWithTag("Music");
+        foreach (GameObject Item in musicObjects)
         {
             if (PlayerPrefs.GetInt("MUSIC") != 0)
             {
@@ -187,8 +187,8 @@ public class ToggleSettings : MonoBehaviour
             PlayerPrefs.SetInt("SOUND", 1);
         }
 
-        GameObject[] List1 = GameObject.FindGameObjectsWithTag("Sound");
-        foreach (GameObject Item in List1)
+        GameObject[] soundObjects = GameObject.FindGameObjectsWithTag("Sound");
+        foreach (GameObject Item in soundObjects)
         {
             Item.audio.volume = PlayerPrefs.GetInt("SOUND");
         }
@@ -205,8 +205,8 @@ public class ToggleSettings : MonoBehaviour
             PlayerPrefs.SetInt("COMM", 1);
         }
 
-        GameObject[] List1 = GameObject.FindGameObjectsWithTag("Commentators");
-        foreach (GameObject Item in List1)
+        GameObject[] commentatorObjects = GameObject.FindGameObjectsWithTag("Commentators");
+        foreach (GameObject Item in commentatorObjects)
         {
             Item.audio.volume = PlayerPrefs.GetInt("COMM");
         }

@@ -1396,8 +1396,8 @@ public class LevelController : MonoBehaviour
 		IsSplit = true;
 		PlayReward("Split");
 		
-		int eb = PlayerPrefs.GetInt("stSplitTotal")+1;
-		PlayerPrefs.SetInt("stSplitTotal", eb);
+		int ts = PlayerPrefs.GetInt("stSplitTotal")+1;
+		PlayerPrefs.SetInt("stSplitTotal", ts);
 		
 		int ID = PlayerPrefs.GetInt("CurrentPlayer");
 		int tss = PlayerPrefs.GetInt("User_" + ID + "stSplitTotal");
@@ -1807,7 +1807,7 @@ public class LevelController : MonoBehaviour
 		AchievementMgr.CheckAchievementsEarned();
 
 		int[] placing = BringInRank();
-		int iori = 0;
+		int ID = 0;
 		int tp = 0;
 		int ts = 0;
 		int tscore = 0;
@@ -1815,32 +1815,32 @@ public class LevelController : MonoBehaviour
 		PlayerPrefs.SetString("ScoreHighlightsLevel", levelname);
 		LocalHighScoreRef.SetCurrentTable(levelname);
 
-		string attached = "";
-		string decades = "";
+		string highlightsA = "";
+		string highlightsD = "";
 
 		for (int ii = 0; ii < PlayerCount; ii++) {
 		int foundindex = placing[ii];
-			iori = PlayerData[foundindex].ID;
-			ts = (PlayerPrefs.GetInt("User_" + iori + "stTotalGamesPlayed") + 1 );
+			ID = PlayerData[foundindex].ID;
+			ts = (PlayerPrefs.GetInt("User_" + ID + "stTotalGamesPlayed") + 1 );
 
-			PlayerPrefs.SetInt("User_" + iori + "stTotalGamesPlayed", ts);
-			tp = PlayerPrefs.GetInt("User_" + iori + "stHighScore");
+			PlayerPrefs.SetInt("User_" + ID + "stTotalGamesPlayed", ts);
+			tp = PlayerPrefs.GetInt("User_" + ID + "stHighScore");
 			tscore = PlayerData[foundindex].GetCurrentScore();
 			
 			if (tscore > tp)
-				PlayerPrefs.SetInt("User_" + iori + "stHighScore", tscore);
+				PlayerPrefs.SetInt("User_" + ID + "stHighScore", tscore);
 			
-			tp = PlayerPrefs.GetInt("User_" + iori + "stGPHigh");
+			tp = PlayerPrefs.GetInt("User_" + ID + "stGPHigh");
 			
 			if (PlayerData[foundindex].GoldenPins > tp)
-				PlayerPrefs.SetInt("User_" + iori + "stGPHigh", PlayerData[foundindex].GoldenPins);
-			tp = PlayerPrefs.GetInt("User_" + iori + "stScoreTotal");
-			PlayerPrefs.SetInt("User_" + iori + "stScoreTotal", tp+tscore);
+				PlayerPrefs.SetInt("User_" + ID + "stGPHigh", PlayerData[foundindex].GoldenPins);
+			tp = PlayerPrefs.GetInt("User_" + ID + "stScoreTotal");
+			PlayerPrefs.SetInt("User_" + ID + "stScoreTotal", tp+tscore);
 			
-			tp = PlayerPrefs.GetInt("User_" + iori + "skPinsEarned");
-			PlayerPrefs.SetInt("User_" + iori + "skPinsEarned", tp+PlayerData[foundindex].GoldenPins);
-			PlayerPrefs.SetInt("User_" + iori + "stScoreAverage", PlayerPrefs.GetInt("User_" + iori + "stScoreTotal")/(ts));
-			PlayerPrefs.SetInt("User_" + iori + "stGPAverage", PlayerPrefs.GetInt("User_" + iori + "skPinsEarned")/(ts));
+			tp = PlayerPrefs.GetInt("User_" + ID + "skPinsEarned");
+			PlayerPrefs.SetInt("User_" + ID + "skPinsEarned", tp+PlayerData[foundindex].GoldenPins);
+			PlayerPrefs.SetInt("User_" + ID + "stScoreAverage", PlayerPrefs.GetInt("User_" + ID + "stScoreTotal")/(ts));
+			PlayerPrefs.SetInt("User_" + ID + "stGPAverage", PlayerPrefs.GetInt("User_" + ID + "skPinsEarned")/(ts));
 
 			int hlA = LocalHighScoreRef.SubmitScore(PlayerData[foundindex].PlayerName, tscore, levelname + "A");
 			int hlD = LocalHighScoreRef.SubmitScore(PlayerData[foundindex].PlayerName, tscore, levelname + "D");
@@ -1863,11 +1863,11 @@ public class LevelController : MonoBehaviour
 			}
 
 
-			attached += hlA +  ",";
-			decades += hlD + ",";
+			highlightsA += hlA +  ",";
+			highlightsD += hlD + ",";
 			
-			PlayerPrefs.SetString("ScoreHighlightsA", attached);
-			PlayerPrefs.SetString("ScoreHighlightsD", decades);
+			PlayerPrefs.SetString("ScoreHighlightsA", highlightsA);
+			PlayerPrefs.SetString("ScoreHighlightsD", highlightsD);
 
 		}
 
@@ -1930,10 +1930,10 @@ public class LevelController : MonoBehaviour
 			
 		}
 
-		float spinxxx = (GPSpinTotal / 1500) + 1;
-		int spinintxxx =  PlayerPrefs.GetInt("CurrentPlayer");
-		float preSpinyyy =  PlayerPrefs.GetFloat("User_" + spinintxxx + "stSpinTotal");
-		PlayerPrefs.SetFloat("User_" + spinintxxx + "stSpinTotal", preSpinyyy+spinxxx);
+		float spinMultiplier = (GPSpinTotal / 1500) + 1;
+		int ID =  PlayerPrefs.GetInt("CurrentPlayer");
+		float spinTotal =  PlayerPrefs.GetFloat("User_" + ID + "stSpinTotal");
+		PlayerPrefs.SetFloat("User_" + ID + "stSpinTotal", spinTotal+spinMultiplier);
 		
 		CloseMeter();
 	}
