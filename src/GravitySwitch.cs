@@ -72,7 +72,7 @@ public class GravitySwitch : MonoBehaviour {
 			return;			
 		}
 		
-		Physics.gravity = new Vector3(0,0,0);
+		Physics.gravity = Vector3.zero;
 		
 		Triggered = true;
 		

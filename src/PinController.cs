@@ -339,8 +339,8 @@ public class PinController : MonoBehaviour
 			pin.rigidbody.detectCollisions = true;
 			pin.rigidbody.useGravity = true;
 
-			pin.rigidbody.velocity = new Vector3(0,0,0);
-			pin.rigidbody.angularVelocity = new Vector3(0,0,0);
+			pin.rigidbody.velocity = Vector3.zero;
+			pin.rigidbody.angularVelocity = Vector3.zero;
 			pin.rigidbody.Sleep();
 			PinState[xCounter] = "up";
 		}

@@ -452,14 +452,14 @@ public class LevelController : MonoBehaviour
 				int tempindex = CurrentCardFrame.ScoreIndex[0];
 
 				// adjust size for animation
-				CurrentCardFrame.CardFrame[1].transform.localScale = new Vector3(1, 1, 1);
-				CurrentCardFrame.CardFrame[2].transform.localScale = new Vector3(1, 1, 1);
+				CurrentCardFrame.CardFrame[1].transform.localScale = Vector3.one;
+				CurrentCardFrame.CardFrame[2].transform.localScale = Vector3.one;
 
 				if (CurrentCardFrame.LastFrame) {	// If this is Last Frame, Put it in the right spot
 					CurrentCardFrame.CardFrame[1].Text = "";
 					CurrentCardFrame.CardFrame[2].Text = "";
 					CurrentCardFrame.CardFrame[3].Text = "";
-					CurrentCardFrame.CardFrame[3].transform.localScale = new Vector3(1, 1, 1);
+					CurrentCardFrame.CardFrame[3].transform.localScale = Vector3.one;
 					for (int iSet = 0;iSet < CurrentCardFrame.ScoreIndex.Count;iSet++) { 
 						tempindex = CurrentCardFrame.ScoreIndex[iSet];
 						
@@ -591,19 +591,19 @@ public class LevelController : MonoBehaviour
 		if (ScoreCardLastText && getState() != "GameOver") {
 			
 			if (ScoreCardLastText.Text == "X") {
-				ScoreCardLastText.transform.localScale = new Vector3(0,0,0);
+				ScoreCardLastText.transform.localScale = Vector3.zero;
 				iTween.ScaleTo(ScoreCardLastText.gameObject, iTween.Hash("scale", new Vector3(3,3,3), "delay", 6, "time", .25f, "easetype", "linear",  "oncomplete", "OnPunchScaleComplete", "oncompletetarget", gameObject));
 			}
 			else if (ScoreCardLastText.Text == "/") {
-				ScoreCardLastText.transform.localScale = new Vector3(0,0,0);
+				ScoreCardLastText.transform.localScale = Vector3.zero;
 				iTween.ScaleTo(ScoreCardLastText.gameObject, iTween.Hash("scale", new Vector3(2.5f,2.5f,2.5f), "delay", 4, "time", .25f, "easetype", "linear",  "oncomplete", "OnPunchScaleComplete", "oncompletetarget", gameObject));
 			}
 			else if (ScoreCardLastText.Text == "-") {
-				ScoreCardLastText.transform.localScale = new Vector3(0,0,0);
+				ScoreCardLastText.transform.localScale = Vector3.zero;
 				iTween.ScaleTo(ScoreCardLastText.gameObject, iTween.Hash("scale", new Vector3(2,2,2), "delay", 4, "time", .25f, "easetype", "linear",  "oncomplete", "OnPunchScaleComplete", "oncompletetarget", gameObject));
 			}
 			else {
-				ScoreCardLastText.transform.localScale = new Vector3(0,0,0);
+				ScoreCardLastText.transform.localScale = Vector3.zero;
 				iTween.ScaleTo(ScoreCardLastText.gameObject, iTween.Hash("scale", new Vector3(1.5f,1.5f,1.5f), "delay", 4, "time", .25f, "easetype", "linear", "oncomplete", "OnPunchScaleComplete", "oncompletetarget", gameObject));
 			}
 		}
@@ -653,7 +653,7 @@ public class LevelController : MonoBehaviour
 	public virtual void OnPunchScaleComplete() {
 		if (ScoreCardLastText) {
 
-			iTween.ScaleTo(ScoreCardLastText.gameObject, iTween.Hash("scale", new Vector3(1,1,1), "time", .5f, "easetype", "elastic"));
+			iTween.ScaleTo(ScoreCardLastText.gameObject, iTween.Hash("scale", Vector3.one, "time", .5f, "easetype", "elastic"));
 		}
 	}
 
@@ -934,8 +934,8 @@ public class LevelController : MonoBehaviour
 		GPFrameText.transform.localScale = new Vector3(.8f,.8f,.8f);
 		GPMultiText.transform.localScale = new Vector3(.8f,.8f,.8f);
 
-		ScoreCardGPText.transform.localScale = new Vector3(1, 1, 1);
-		GoldpinTotal.transform.localScale = new Vector3(1, 1, 1);
+		ScoreCardGPText.transform.localScale = Vector3.one;
+		GoldpinTotal.transform.localScale = Vector3.one;
 		camTimeComplete = -1;
 		GPSpinFactor = 0;
 		GPSpinTotal = 0;
@@ -966,7 +966,7 @@ public class LevelController : MonoBehaviour
 			Invoke("HideSplitText", 2);
 		}
 
-		Time.timeScale = 2; // Increase speed during replay of scorecard
+		Time.timeScale = DefaultTimeScale; // Increase speed during replay of scorecard
 		
 		StopAllSounds();
 		IntroMgr.StopAllCams();
@@ -976,7 +976,7 @@ public class LevelController : MonoBehaviour
 		}
 		
 		if (ScoreCardLastText)
-			ScoreCardLastText.transform.localScale = new Vector3(1, 1, 1);
+			ScoreCardLastText.transform.localScale = Vector3.one;
 		
 		Message("ClearRecording");
 		if (CheckPlayerGameOver()) {
@@ -1052,7 +1052,7 @@ public class LevelController : MonoBehaviour
 		PlayerReachedBar2 = false;
 		HidePins = false;
 		camTimeComplete = -1;
-		ScoreCardGPText.transform.localScale = new Vector3(1, 1, 1);
+		ScoreCardGPText.transform.localScale = Vector3.one;
 		StopSpecSound("Gutter_SND");
 		if (IsSplit) {
 			Invoke("HideSplitText", 3);
@@ -1060,9 +1060,9 @@ public class LevelController : MonoBehaviour
 		else
 			HideRewardText();
 		GPSpinFactor = 0;
-		Time.timeScale = 2;
+		Time.timeScale = DefaultTimeScale;
 		if (ScoreCardLastText)
-			ScoreCardLastText.transform.localScale = new Vector3(1, 1, 1);
+			ScoreCardLastText.transform.localScale = Vector3.one;
 		
 		if (CheckPlayerGameOver()) {
 			setState("GameOver");
@@ -1500,14 +1500,14 @@ public class LevelController : MonoBehaviour
 	
 	public virtual void SkipTut() {
 		PlayerPrefs.SetInt("TUTORIAL", 0);
-		Time.timeScale = 2;
+		Time.timeScale = DefaultTimeScale;
 		IntroTransition();
 		PlayMusic();
 		setState("Intro");
 	}
 
 	public virtual void ShowTut() {
-		Time.timeScale = 2;
+		Time.timeScale = DefaultTimeScale;
 		IntroTransition();
 		PlayMusic();
 		setState("Intro");
@@ -1588,7 +1588,7 @@ public class LevelController : MonoBehaviour
 		setState("ScoreCard");
 		detectPinsOnUpdate = false;
 
-		Time.timeScale = 2; // Increase speed during replay of scorecard
+		Time.timeScale = DefaultTimeScale; // Increase speed during replay of scorecard
 
 		// Transition To Scorecard
 		TransitionMgr.SetCurrentCamera(-1, gameObject, "ResetFrameHelper");
