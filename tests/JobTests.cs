@@ -1,4 +1,4 @@
-// One test for each job of JOBS.md (J1..J18), played through the host's scenes and commands as a player types them.
+// One test for each job the game offers, played through the host's scenes and commands as a player types them.
 // Each asserts on what the player sees (`show`), what the game saves (`prefs`) or what the stand-ins log, and that
 // no error was logged.
 using System;
@@ -41,7 +41,7 @@ public class JobTests : IDisposable
 	}
 
 	[Fact]
-	public void J1_FirstStartSavesDefaultsShowsTheSplashSlideAndAClickGoesToTheMenu()
+	public void FirstStartSavesDefaultsShowsTheSplashSlideAndAClickGoesToTheMenu()
 	{
 		string dir = Path.GetFullPath(Path.Combine(AppContext.BaseDirectory, "..", "branding"));
 		bool made = !Directory.Exists(dir);
@@ -65,7 +65,7 @@ public class JobTests : IDisposable
 	}
 
 	[Fact]
-	public void J2_TheDataFileIsReadIntoPrefs()
+	public void TheDataFileIsReadIntoPrefs()
 	{
 		Assert.Contains("scene Main_Menu", Run("wait 1"));	// splash loading is on, with no splash files
 		Assert.Equal("gameTag = \"_Free\"\n", Then("prefs gameTag"));
@@ -76,7 +76,7 @@ public class JobTests : IDisposable
 	}
 
 	[Fact]
-	public void J3_FourPlayersFillTheGameRemovingOneFreesASlotStatsShowAndReadyStartsWithThem()
+	public void FourPlayersFillTheGameRemovingOneFreesASlotStatsShowAndReadyStartsWithThem()
 	{
 		Run("wait 1");
 		foreach (int i in new[] { 1, 2, 3, 4 })
@@ -90,7 +90,7 @@ public class JobTests : IDisposable
 	}
 
 	[Fact]
-	public void J4_ChoosingALaneSavesItAndShowsItSelectedAndLocked()
+	public void ChoosingALaneSavesItAndShowsItSelectedAndLocked()
 	{
 		Run("wait 1");
 		Assert.Equal("Lanes\n  Barnyard [state 2]\n  Cosmic [state 3]\n  Lotus [state 2]\n  LevelName \"Cosmic\"\n",
@@ -100,7 +100,7 @@ public class JobTests : IDisposable
 	}
 
 	[Fact]
-	public void J5_ThePausePanelOpensOnThePlayersBallAndChoosingOneSavesItAndResumes()
+	public void ThePausePanelOpensOnThePlayersBallAndChoosingOneSavesItAndResumes()
 	{
 		NewGame();
 		Then("wait 5", "send LevelController PauseGame", "send Page_2 SelectPage", "send LevelController SelectUnPause");
@@ -116,7 +116,7 @@ public class JobTests : IDisposable
 	}
 
 	[Fact]
-	public void J6_SettingsToggleAndShowTheirStatesSteeringIsLockedAndUpgradeOpensTheBuyAddress()
+	public void SettingsToggleAndShowTheirStatesSteeringIsLockedAndUpgradeOpensTheBuyAddress()
 	{
 		Run("wait 1", "send Menu Panels BringInImmediate Settings_Panel", "send Settings SetToggleMenu", "send Settings ToggleMusic",
 			"send Settings ToggleCommentary", "send Settings Upsell");
@@ -137,7 +137,7 @@ public class JobTests : IDisposable
 	}
 
 	[Fact]
-	public void J7_AOnePlayerGameIsScoredSavedAndGoesBackToTheMenu()
+	public void AOnePlayerGameIsScoredSavedAndGoesBackToTheMenu()
 	{
 		NewGame();
 		Then(Rolls("x", "1,2,3,4,5,6,7,8,9", "10", "1,2,3,4,5,6,7", "-", "x", "x", "x", "x", "x", "x", "1,2,3,4,5,6,7,8,9", "10", "x"));
@@ -150,7 +150,7 @@ public class JobTests : IDisposable
 	}
 
 	[Fact]
-	public void J8_ASplitIsNamedAndCountedAndItsPickUpEarnsTheAchievement()
+	public void ASplitIsNamedAndCountedAndItsPickUpEarnsTheAchievement()
 	{
 		NewGame();
 		Then(Rolls("1,2,3,4,5,6,8,9"));
@@ -162,7 +162,7 @@ public class JobTests : IDisposable
 	}
 
 	[Fact]
-	public void J9_GoldPinsFollowTheStreakAndSpinDoublesAndTriplesThem()
+	public void GoldPinsFollowTheStreakAndSpinDoublesAndTriplesThem()
 	{
 		NewGame();
 		Assert.Contains("GPMultiText \"2x\"", Then("pins x", "throw 0.8", "wait 3", "show SpinBase"));
@@ -173,7 +173,7 @@ public class JobTests : IDisposable
 	}
 
 	[Fact]
-	public void J10_AStrikePlaysItsPinSoundCommentaryAndReward()
+	public void AStrikePlaysItsPinSoundCommentaryAndReward()
 	{
 		NewGame();
 		Assert.Equal("Rewards\n  Strike_Reward\n", Then("pins x", "throw", "wait 5", "show Rewards"));
@@ -183,7 +183,7 @@ public class JobTests : IDisposable
 	}
 
 	[Fact]
-	public void J11_AFirstStrikePopsItsBadgeAndTheMenusAchievementPagesShowItEarned()
+	public void AFirstStrikePopsItsBadgeAndTheMenusAchievementPagesShowItEarned()
 	{
 		NewGame();
 		Assert.Equal("Badge\n  BadgeText \"First strike\"\n  BadgeIcon\n", Then("pins x", "throw", "wait 5", "show LevelController/Achievements/Badge"));
@@ -198,7 +198,7 @@ public class JobTests : IDisposable
 	}
 
 	[Fact]
-	public void J12_AFinishedGameEntersBothHighScoreTablesHighlightedAndOtherLanesBrowse()
+	public void AFinishedGameEntersBothHighScoreTablesHighlightedAndOtherLanesBrowse()
 	{
 		NewGame("Lotus");
 		Then(Rolls(Enumerable.Repeat("x", 12).ToArray()));
@@ -213,7 +213,7 @@ public class JobTests : IDisposable
 	}
 
 	[Fact]
-	public void J13_ABombPowerUpBlastsThePinsAndIsUsedUp()
+	public void ABombPowerUpBlastsThePinsAndIsUsedUp()
 	{
 		NewGame();
 		Assert.Equal("PowerTextHelp \"Tap to detonate\"\n", Then("wait 5", "send PowerUps AddBombPowerUp", "show PowerTextHelp"));
@@ -225,7 +225,7 @@ public class JobTests : IDisposable
 	}
 
 	[Fact]
-	public void J14_GameCenterIsAskedToAuthenticateTakeTheWinnersScoreAndShowBoards()
+	public void GameCenterIsAskedToAuthenticateTakeTheWinnersScoreAndShowBoards()
 	{
 		NewGame("Cosmic");
 		Then(Rolls(Enumerable.Repeat("x", 12).ToArray()));
@@ -237,7 +237,7 @@ public class JobTests : IDisposable
 	}
 
 	[Fact]
-	public void J15_TellAFriendAlertsAndMailsWithAScreenshot()
+	public void TellAFriendAlertsAndMailsWithAScreenshot()
 	{
 		Run("wait 1", "send TellAFriend TellChoice", "send TellAFriend TellAFriendScreenshot", "wait 0.1");
 		Assert.Contains("Alert not shown (no iOS): \"Free Golden Pins\" \"Tell a friend by email or text message to earn Golden Pins!\" [E-mail, Text Msg]", Log);
@@ -246,7 +246,7 @@ public class JobTests : IDisposable
 	}
 
 	[Fact]
-	public void J16_TheBarnyardWaterSplashesAndTheCosmicPortalSparksAndGravitySwitchZoomsThePins()
+	public void TheBarnyardWaterSplashesAndTheCosmicPortalSparksAndGravitySwitchZoomsThePins()
 	{
 		NewGame("Barnyard");
 		Assert.Equal("WaterSurface_SplashUP(Clone)\n", Then("pins x", "throw", "wait 5", "show WaterSurface_SplashUP(Clone)"));
@@ -258,7 +258,7 @@ public class JobTests : IDisposable
 	}
 
 	[Fact]
-	public void J17_TheMenuFitsTheScreenWidthTheBallsLightShaperAndTheMouseEffectAreInPlaceAndTheGongDrags()
+	public void TheMenuFitsTheScreenWidthTheBallsLightShaperAndTheMouseEffectAreInPlaceAndTheGongDrags()
 	{
 		NewGame("Lotus");
 		Then("wait 5");
@@ -275,7 +275,7 @@ public class JobTests : IDisposable
 	}
 
 	[Fact]
-	public void J18_TheLevelDataLoaderPrintsItsFileAndTheLoaderFetchesFromTheDataFolder()
+	public void TheLevelDataLoaderPrintsItsFileAndTheLoaderFetchesFromTheDataFolder()
 	{
 		Run("wait 1", "load CleanUp", "wait 2");
 		Assert.Contains("Barnyard:Name=Barnyard\nCosmic:Name=Cosmic\nLotus:Name=Lotus\n", Log);
