@@ -253,12 +253,12 @@ public void BadgeReadyToMove() {
 private void ParseLanguage() {
 
 	var txt = Resources.Load("AppData", typeof(TextAsset)) as TextAsset;
-	var lines  = txt.text.Split("\n"[0]);
+	var lines  = txt.text.Split('\n');
 	
 	Debug.Log("Language strings:");
 	
 	for (int y=0; y<lines.Length; y++) {
-		var pair = lines[y].Split(":"[0]);
+		var pair = lines[y].Split(':');
 		
 		if (pair != null && pair.Length == 2) {
 			string key = pair[0];
@@ -313,9 +313,9 @@ public void ParseAchievementNames() {
 	var earnedText = Resources.Load("AchievementEarned", typeof(TextAsset)) as TextAsset;
 	var notEarnedText = Resources.Load("AchievementNotEarned", typeof(TextAsset)) as TextAsset;
 	
-	var lines  = txt.text.Split("\n"[0]);
-	var earnedLines  = earnedText.text.Split("\n"[0]);
-	var notEarnedLines  = notEarnedText.text.Split("\n"[0]);
+	var lines  = txt.text.Split('\n');
+	var earnedLines  = earnedText.text.Split('\n');
+	var notEarnedLines  = notEarnedText.text.Split('\n');
 	
 	int x = 0;
 	int page = 0; 
@@ -326,9 +326,9 @@ public void ParseAchievementNames() {
 	// Parse Achievement Names
 	
 	for (x=0; x<lines.Length; x++) {
-		var pair = lines[x].Split(":"[0]);
-		var earnedPair = earnedLines[x].Split(":"[0]);
-		var notEarnedPair = notEarnedLines[x].Split(":"[0]);
+		var pair = lines[x].Split(':');
+		var earnedPair = earnedLines[x].Split(':');
+		var notEarnedPair = notEarnedLines[x].Split(':');
 		
 		if (pair != null && pair.Length == 2) {
 			string key = pair[0];

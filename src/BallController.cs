@@ -386,8 +386,7 @@ public void OnCollisionEnter (Collision collision)
 			CForce.torque = new Vector3( CForce.torque.x, 0, CForce.torque.z );
 			CForce.torque = new Vector3( CForce.torque.x, CForce.torque.y, 0 );
 			
-			GetComponent(typeof(Rigidbody)).rigidbody.AddForce( 0,0,
-			GetComponent(typeof(Rigidbody)).rigidbody.velocity.z*.25f, ForceMode.Force );
+			rigidbody.AddForce( 0,0, rigidbody.velocity.z*.25f, ForceMode.Force );
 
 			LevelControl.playSound("Gutter_SND" );
 			

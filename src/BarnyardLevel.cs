@@ -48,7 +48,7 @@ public class BarnyardLevel : MonoBehaviour
 
 	public virtual void Gutterball()
 	{
-		UnityEngine.Debug.Log("Attach water sprite");
+		Debug.Log("Attach water sprite");
 		BallDust.Parent = null;
 		Vector3 position = BallDust.gameObject.transform.position;
 		position.z = 3000;

@@ -65,7 +65,7 @@ public class CamController : MonoBehaviour
 			else if (camPosition.transform.Find("InitLookAt"))
 			{
 				InitLockTarget = camPosition.transform.Find("InitLookAt").gameObject;
-				UnityEngine.Camera.main.transform.LookAt(InitLockTarget.transform.position);
+				Camera.main.transform.LookAt(InitLockTarget.transform.position);
 			}
 			else if (DefaultLockObject != string.Empty)
 			{
@@ -76,10 +76,10 @@ public class CamController : MonoBehaviour
 				path = camPathPosition.GetPath();
 				if (camPathPosition.SnapCamera)
 				{
-					UnityEngine.Camera.main.transform.position = path[0].position;
+					Camera.main.transform.position = path[0].position;
 					if (LockTarget)
 					{
-						UnityEngine.Camera.main.transform.LookAt(LockTarget.transform.position);
+						Camera.main.transform.LookAt(LockTarget.transform.position);
 					}
 				}
 				if (camPathPosition.MatchFinalRotation)
@@ -90,7 +90,7 @@ public class CamController : MonoBehaviour
 					hash.Add("delay", camPathPosition.Delay + 0.1f);
 					hash.Add("easetype", camPathPosition.Ease);
 					hash.Add("looptype", camPathPosition.Loop);
-					iTween.RotateTo(UnityEngine.Camera.main.gameObject, hash);
+					iTween.RotateTo(Camera.main.gameObject, hash);
 				}
 				if (camPathPosition.Time > 0)
 				{
@@ -107,7 +107,7 @@ public class CamController : MonoBehaviour
 					hash.Add("delay", camPathPosition.Delay);
 					hash.Add("easetype", camPathPosition.Ease);
 					hash.Add("looptype", camPathPosition.Loop);
-					iTween.MoveTo(UnityEngine.Camera.main.gameObject, hash);
+					iTween.MoveTo(Camera.main.gameObject, hash);
 				}
 				else
 				{
@@ -118,12 +118,12 @@ public class CamController : MonoBehaviour
 					hash.Add("delay", camPathPosition.Delay);
 					hash.Add("easetype", camPathPosition.Ease);
 					hash.Add("looptype", camPathPosition.Loop);
-					iTween.MoveTo(UnityEngine.Camera.main.gameObject, hash);
+					iTween.MoveTo(Camera.main.gameObject, hash);
 				}
 			}
 			else
 			{
-				UnityEngine.Camera.main.transform.position = camPosition.transform.position;
+				Camera.main.transform.position = camPosition.transform.position;
 			}
 		}
 	}
@@ -149,7 +149,7 @@ public class CamController : MonoBehaviour
 
 	public virtual void StopCam()
 	{
-		iTween.Stop(UnityEngine.Camera.main.gameObject);
+		iTween.Stop(Camera.main.gameObject);
 		path = null;
 		InitLockTarget = null;
 		LockTarget = null;
@@ -159,12 +159,12 @@ public class CamController : MonoBehaviour
 	{
 		if (InitLockTarget)
 		{
-			UnityEngine.Camera.main.transform.LookAt(InitLockTarget.transform.position);
+			Camera.main.transform.LookAt(InitLockTarget.transform.position);
 			InitLockTarget = null;
 		}
 		if (LockTarget)
 		{
-			UnityEngine.Camera.main.transform.LookAt(LockTarget.transform.position);
+			Camera.main.transform.LookAt(LockTarget.transform.position);
 		}
 	}
 }

@@ -38,22 +38,22 @@ public class CameraMouseScreen : MonoBehaviour
 		lastMousePosition = Input.mousePosition;
 		if (OnMouseDownRef)
 		{
-			OnMouseDownObj = UnityEngine.Object.Instantiate(OnMouseDownRef, transform.position, transform.rotation) as GameObject;
+			OnMouseDownObj = Instantiate(OnMouseDownRef, transform.position, transform.rotation) as GameObject;
 			OnMouseDownObj.renderer.enabled = false;
 		}
 		if (OnMouseFollowRef)
 		{
-			OnMouseFollowObj = UnityEngine.Object.Instantiate(OnMouseFollowRef, transform.position, transform.rotation) as GameObject;
+			OnMouseFollowObj = Instantiate(OnMouseFollowRef, transform.position, transform.rotation) as GameObject;
 			OnMouseFollowObj.renderer.enabled = false;
 		}
 		if (OnMouseUpRef)
 		{
-			OnMouseUpObj = UnityEngine.Object.Instantiate(OnMouseUpRef, transform.position, transform.rotation) as GameObject;
+			OnMouseUpObj = Instantiate(OnMouseUpRef, transform.position, transform.rotation) as GameObject;
 			OnMouseUpObj.renderer.enabled = false;
 		}
 		if (OnMouseMoveRef)
 		{
-			OnMouseMoveObj = UnityEngine.Object.Instantiate(OnMouseMoveRef, transform.position, transform.rotation) as GameObject;
+			OnMouseMoveObj = Instantiate(OnMouseMoveRef, transform.position, transform.rotation) as GameObject;
 			OnMouseMoveObj.renderer.enabled = false;
 		}
 	}

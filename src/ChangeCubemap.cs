@@ -21,28 +21,26 @@ public class ChangeCubemap : MonoBehaviour
 		}
 	}
 
-	public virtual void changeMap(Cubemap mat)
+	public virtual void changeMap(Cubemap cubemap)
 	{
-		int num = 0;
 		if (renderer)
 		{
-			for (; num < renderer.materials.Length; num++)
+			for (int i = 0; i < renderer.materials.Length; i++)
 			{
-				renderer.materials[num].SetTexture(TextureName, mat);
+				renderer.materials[i].SetTexture(TextureName, cubemap);
 			}
 		}
 	}
 
-	public virtual void changeTexture(Texture mat)
+	public virtual void changeTexture(Texture texture)
 	{
-		int num = 0;
 		if (renderer)
 		{
-			for (; num < renderer.materials.Length; num++)
+			for (int i = 0; i < renderer.materials.Length; i++)
 			{
-				if (renderer.materials[num].HasProperty(TextureName))
+				if (renderer.materials[i].HasProperty(TextureName))
 				{
-					renderer.materials[num].SetTexture(TextureName, mat);
+					renderer.materials[i].SetTexture(TextureName, texture);
 				}
 			}
 		}

@@ -12,7 +12,7 @@ public class CleanUp : MonoBehaviour
 		if (AdBinding.isInterstitalLoaded())
 		{
 			AdBinding.showInterstitial();
-			UnityEngine.Debug.Log("Showing interstitial...");
+			Debug.Log("Showing interstitial...");
 			yield return new WaitForSeconds(10);
 		}
 		AsyncOperation asyncOperation = Application.LoadLevelAsync("Main_Menu");

@@ -50,14 +50,14 @@ public class GutterballDataLoader : MonoBehaviour {
 			string line = tmpData[i];
 			
 			//cut our string up using the seperator ':'
-			string[] split = line.Split(":"[0]);
+			string[] split = line.Split(':');
 			string key = split[0];
 			
 			//store our key in the keys array.
 			Keys[i]=key;
 			
 			//split our values up using the seperator ','
-			string[] values = split[1].Split(","[0]);
+			string[] values = split[1].Split(',');
 			
 			//insert the data into the player prefs database by combining the key and the first value into one string
 			for(int k=0;k<values.Length;k++) {

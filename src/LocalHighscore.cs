@@ -44,15 +44,15 @@ public class LocalHighscore : MonoBehaviour
 	{
 		TextAsset file = Resources.Load("Levels", typeof(TextAsset)) as TextAsset;
 		string fulltext = file.text;
-		string[] split = fulltext.Split(new char[1] { '\n' });
+		string[] split = fulltext.Split('\n');
 		int i = 0;
 		Levels = new string[split.Length];
 		LevelsName = new string[split.Length];
 		for (i = 0; i < split.Length; i++)
 		{
-			string[] temp = split[i].Split(new char[1] { ':' });
-			string[] fields = temp[1].Split(new char[1] { ',' });
-			string[] namePair = fields[0].Split(new char[1] { '=' });
+			string[] temp = split[i].Split(':');
+			string[] fields = temp[1].Split(',');
+			string[] namePair = fields[0].Split('=');
 			Levels[i] = temp[0];
 			LevelsName[i] = namePair[1];
 		}
@@ -173,7 +173,7 @@ public class LocalHighscore : MonoBehaviour
 		int[] scorehighlights = new int[HighScoreCount];
 		if (level == PlayerPrefs.GetString("ScoreHighlightsLevel") && highlights != string.Empty)
 		{
-			string[] split = highlights.Split(new char[1] { ',' });
+			string[] split = highlights.Split(',');
 			for (int i = 0; i < split.Length; i++)
 			{
 				if (!string.IsNullOrEmpty(split[i]))
