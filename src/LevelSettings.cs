@@ -52,10 +52,9 @@ public class LevelSettings : MonoBehaviour
 
 	public virtual void Awake()
 	{
-		int i = 0;
 		if (QualitySettings.currentLevel == QualityLevel.Fantastic || QualitySettings.currentLevel == QualityLevel.Beautiful)
 		{
-			for (i = 0; i < ChangeToVertexLit.Length; i++)
+			for (int i = 0; i < ChangeToVertexLit.Length; i++)
 			{
 				if (Shader.Find(HighShader[i]))
 				{
@@ -64,39 +63,39 @@ public class LevelSettings : MonoBehaviour
 				ChangeToVertexLit[i].SetColor("_Color", MainColor);
 				ChangeToVertexLit[i].SetColor("_SpecColor", SpecColor);
 			}
-			for (i = 0; i < MakeVertexLit.Length; i++)
+			for (int i = 0; i < MakeVertexLit.Length; i++)
 			{
 				MakeVertexLit[i].cullingMask = LitMask;
 			}
-			for (i = 0; i < ReflectionsLanes.Length; i++)
+			for (int i = 0; i < ReflectionsLanes.Length; i++)
 			{
 				ReflectionsLanes[i].SetLayerMask(HighMask);
 			}
 		}
 		else if (QualitySettings.currentLevel == QualityLevel.Fast || QualitySettings.currentLevel == QualityLevel.Fastest)
 		{
-			for (i = 0; i < ChangeToVertexLit.Length; i++)
+			for (int i = 0; i < ChangeToVertexLit.Length; i++)
 			{
 				if (Shader.Find(LowShader[i]))
 				{
 					ChangeToVertexLit[i].shader = Shader.Find(LowShader[i]);
 				}
 			}
-			for (i = 0; i < ReflectionsLanes.Length; i++)
+			for (int i = 0; i < ReflectionsLanes.Length; i++)
 			{
 				ReflectionsLanes[i].SetLayerMask(LowMask);
 			}
 		}
 		else
 		{
-			for (i = 0; i < ChangeToVertexLit.Length; i++)
+			for (int i = 0; i < ChangeToVertexLit.Length; i++)
 			{
 				if (Shader.Find(LowShader[i]))
 				{
 					ChangeToVertexLit[i].shader = Shader.Find(LowShader[i]);
 				}
 			}
-			for (i = 0; i < ReflectionsLanes.Length; i++)
+			for (int i = 0; i < ReflectionsLanes.Length; i++)
 			{
 				ReflectionsLanes[i].SetLayerMask(MedMask);
 			}

@@ -45,10 +45,9 @@ public class LocalHighscore : MonoBehaviour
 		TextAsset file = Resources.Load("Levels", typeof(TextAsset)) as TextAsset;
 		string fulltext = file.text;
 		string[] split = fulltext.Split('\n');
-		int i = 0;
 		Levels = new string[split.Length];
 		LevelsName = new string[split.Length];
-		for (i = 0; i < split.Length; i++)
+		for (int i = 0; i < split.Length; i++)
 		{
 			string[] temp = split[i].Split(':');
 			string[] fields = temp[1].Split(',');
