@@ -297,7 +297,7 @@ public static class Scenes
 
 		GameObject sounds = Go("Sounds", root);
 		foreach (string n in SoundNames) Sound(n, sounds);
-		TriggerState music = Sound("Music", sounds);
+		TriggerState music = Sound("Music", null);	// at the scene's root: the frame's StopAllSounds reaches only LevelController's children
 		music.tag = "Music";
 		music.audio.loop = true;
 		lc.Rolling_SND = sounds.transform.Find("Rolling_SND").GetComponent<TriggerState>();

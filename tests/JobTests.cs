@@ -179,6 +179,8 @@ public class JobTests : IDisposable
 		Assert.Equal("Rewards\n  Strike_Reward\n", Then("pins x", "throw", "wait 5", "show Rewards"));
 		Assert.Matches("play \\d+_Pin_SND", Log);
 		Assert.Contains("PlayAudio STRIKE", Log);
+		Then("wait 8");	// past the frame's reset, which stops the frame's sounds
+		Assert.True(GameObject.FindGameObjectsWithTag("Music").Single().audio.isPlaying, "the music stopped");
 		Clean();
 	}
 
